@@ -1,0 +1,16 @@
+namespace EvnoTec.ZaldeLix.Customization
+{
+	/// <summary>
+	/// Enumerates shortcut list actions.
+	/// </summary>
+    public enum ShortcutKeyListAction
+    {
+        /// <summary>
+        /// Actions reported by the shortcut key list.
+        /// </summary>
+        Select,
+        Update,
+        Delete,
+        New
+    }
+}
