@@ -44,7 +44,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         private void EditObjectTypeListWindowSourceInitialized(object sender, EventArgs e)
         {
-            ObbeVoUtil.HideMinimizeMaximizeButtons(this);
+            ZcCustomizeUtil.HideMinimizeMaximizeButtons(this);
         }
         #endregion Constructor
 

@@ -3,29 +3,6 @@ using System.Windows.Controls;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
-    /// <summary>
-    /// Tells handlers which part of the editor raised a command list event.
-    /// </summary>
-    public enum EventAction { TreeViewSelectionChanged, PropertiesSelectionChanged, PropertyValueChanged };
-    /// <summary>
-    /// Changing is meant to come before the value is stored and Changed after; ChildValueRemoved is
-    /// for a nested value being deleted.
-    /// </summary>
-    public enum PropertyEventAction { Changing, Changed, ChildValueRemoved };
-
-    public enum ButtonControlAction { Changed, Customize, Preview, RevertToSaved };
-
-    /// <summary>
-    /// Actions a shortcut key list can ask of its owner.
-    /// </summary>
-    public enum ShortcutKeyListAction
-    {
-        GoToMenu,
-        ResetToSaved,
-        OverrideGeneralSettings,
-        ResetToGeneralSettings
-    }
-
     public delegate void CommandListChangedHandler(object sender, CommandListEventArgs e);
 
     public delegate void SubItemClickedHandler(object sender, SubItemEventArgs e);
@@ -40,9 +17,4 @@ namespace EvnoTec.ZaldeLix.Customization
 
     public delegate void PropertyEventHandler(object sender, PropertyEventArgs e);
 
-    public delegate void ButtonImageControlEventHandler(object sender, ButtonImageControlEventArgs e);
-
-    public delegate void ImageListViewEventHandler(object sender, ImageSelectorEventArgs e);
-
-    public delegate void ShortcutKeyListEventHandler(object sender, ShortcutKeyListEventArgs e);
 }

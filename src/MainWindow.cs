@@ -16,7 +16,6 @@ using EvnoTec.ZaldeLix.Internal.Windows;
 using EvnoTec.ZaldeLix.ApplicationServices;
 using EvnoTec.ZaldeLix.Runtime;
 using EvnoTec.ZaldeLix.Customization;
-using EvnoTec.ZaldeLix.Internal.EditorInput;
 using EvnoTec.ZaldeLix.Windows.Data;
 using EvnoTec.Windows;
 using EvnoTec.ZaldeLix.Internal.PropertyInspector;
@@ -1958,9 +1957,9 @@ namespace EvnoTec.ZaldeLix.Customization
                     {
                         ImageManager.AddImage(p.SmallImage, cui.MenuGroupName);
                     }
-                    if (!String.IsNullOrEmpty(p.SmallImage))
+                    if (!String.IsNullOrEmpty(p.LargeImage))
                     {
-                        ImageManager.AddImage(p.SmallImage, cui.MenuGroupName);
+                        ImageManager.AddImage(p.LargeImage, cui.MenuGroupName);
                     }
                 }
             }
@@ -2543,7 +2542,7 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             string resourceId = e.ResourceId;
 
-            if (ButtonImageControlAction.Select == e.Action)
+            if (ButtonControlAction.IconSelected == e.Action)
             {
                 Macro macro = e.Macro as Macro;
                 ToolbarFlyout flyout = e.Macro as ToolbarFlyout;

@@ -43,7 +43,7 @@ namespace EvnoTec.ZaldeLix.Customization
             LazyLoad = true;
         }
 
-        public MenuTVItem(PopMenu popMenu, CustomizationSection custSection, string fileLabel)
+        public MenuTVItem(PopMenu popMenu, CustomizationSection custSection, string fileLabel = null)
           : base(custSection, popMenu, TreeViewItemType.Menu, TreeViewItemIconType.MenuOrSubMenu, null, false)
         {
             LazyLoad = true;

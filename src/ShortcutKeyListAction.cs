@@ -8,7 +8,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>
         /// Actions reported by the shortcut key list.
         /// </summary>
-        Select,
+        Selected,
         Update,
         Delete,
         New

@@ -114,7 +114,7 @@ namespace EvnoTec.ZaldeLix.Customization {
                     // A flyout image is used only when both sizes resolve; otherwise the button
                     // shows no image.
                     if (prevsmallImage != null && prevlargeImage != null) {
-                        ImageSource Src = ImageManager.GetImageSoure (StaticResources.ToolBarButtonUseLargeImage ? prevlargeImage : prevsmallImage, custSection.MenuGroupName, StaticResources.ToolBarButtonUseLargeImage);
+                        ImageSource Src = ImageManager.GetImageSoure (StaticResources.ToolBarButtonUseLargeImage ? prevlargeImage : prevsmallImage, custSection.MenuGroupName, !StaticResources.ToolBarButtonUseLargeImage);
                         addPreviewToolbarButton (Src, flyout);
                     } else {
                         addPreviewToolbarButton (null, flyout);

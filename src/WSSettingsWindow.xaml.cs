@@ -145,7 +145,7 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 return;
             }
-            WSAutoSave = ObbeVoUtil.getSysVar("WSAUTOSAVE");
+            WSAutoSave = ZcCustomizeUtil.getSysVar("WSAUTOSAVE");
             if (WSAutoSave)
             {
                 radioButtonAutoSave.IsChecked = true;
@@ -163,7 +163,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         private void wSConfigWindowSourceInitialized(object sender, EventArgs e)
         {
-            ObbeVoUtil.HideMinimizeMaximizeButtons(Instance);
+            ZcCustomizeUtil.HideMinimizeMaximizeButtons(Instance);
         }
         /// <summary>
         /// 当前工作空间下拉列表选项改变的事件处理
@@ -234,7 +234,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 // from the value read at startup, as 1 for auto save and 0 otherwise.
                 if (radioButtonAutoSave.IsChecked != WSAutoSave)
                 {
-                    ObbeVoUtil.setSysVar("WSAUTOSAVE", (radioButtonAutoSave.IsChecked == true) ? 0x01: 0x00);
+                    ZcCustomizeUtil.setSysVar("WSAUTOSAVE", (radioButtonAutoSave.IsChecked == true) ? 0x01: 0x00);
                 }
             }
             if (currentWSComboBox?.SelectedItem != null)

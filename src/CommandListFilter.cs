@@ -1,0 +1,88 @@
+using System;
+
+namespace EvnoTec.ZaldeLix.Customization
+{
+    /// <summary>
+    /// The command category of a command list row, or the category chosen in the command type combo
+    /// box. Each command type (one per menu group) has a mask bit of its own.
+    /// </summary>
+    public class CommandListFilter
+    {
+        /// <summary>
+        /// Command type masks. Any matches every command type; verticalCommandGroup gives the bit of
+        /// each command type.
+        /// </summary>
+        [Flags]
+        public enum CommandType : ulong
+        {
+            Any = 0
+        }
+
+        /// <summary>
+        /// The kinds of control rows, which are not macros.
+        /// </summary>
+        public enum ControlElement
+        {
+            RibbonControl,
+            ToolBarControl
+        }
+
+        /// <summary>
+        /// The filter of a control row.
+        /// </summary>
+        public CommandListFilter(ControlElement element)
+        {
+            Mask = CommandType.Any;
+            Element = element;
+            IncludeControls = true;
+        }
+
+        /// <summary>
+        /// Decodes a combo box index. Index 0 (or -1, nothing selected) is "All commands"; the
+        /// indexes below fixedItems after it hold the legacy entry, which lists the controls as
+        /// well; the next commandTypeCount indexes are the command types, in the order they were
+        /// added; any index after those is an entry placed behind the command types, treated as
+        /// the legacy entry, which SetToLegacy selects as the last item.
+        /// </summary>
+        public CommandListFilter(int selectedIndex, int fixedItems, int commandTypeCount)
+        {
+            Mask = CommandType.Any;
+            if (selectedIndex >= fixedItems && selectedIndex < fixedItems + commandTypeCount)
+            {
+                Mask = verticalCommandGroup(selectedIndex - fixedItems);
+            }
+            else if (selectedIndex > 0)
+            {
+                IncludeControls = true;
+            }
+        }
+
+        /// <summary>
+        /// Returns whether controls are classified as commands in this filter
+        /// </summary>
+        public bool IncludeControls { get; private set; }
+
+        /// <summary>
+        /// The command types this filter stands for; Any for all of them.
+        /// </summary>
+        internal CommandType Mask { get; private set; }
+
+        /// <summary>
+        /// The control kind of a control row; null for any other filter.
+        /// </summary>
+        internal ControlElement? Element { get; private set; }
+
+        /// <summary>
+        /// The mask of the command type at the given position among the command types (0 is the
+        /// first added). Each position has its own bit, so no position gives Any.
+        /// </summary>
+        public static CommandType verticalCommandGroup(int commandTypeIndex)
+        {
+            if (commandTypeIndex < 0 || commandTypeIndex >= 64)
+            {
+                throw new ArgumentOutOfRangeException(nameof(commandTypeIndex));
+            }
+            return (CommandType)(1UL << commandTypeIndex);
+        }
+    }
+}

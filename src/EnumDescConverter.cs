@@ -1,0 +1,64 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Reflection;
+
+namespace EvnoTec.ZaldeLix.Customization
+{
+    /// <summary>
+    /// Converts enum values to and from the localized text of their [Description] resource id. A
+    /// value without a description converts as its name.
+    /// </summary>
+    internal class EnumDescConverter : EnumConverter
+    {
+        public EnumDescConverter(Type enumType)
+            : base(enumType)
+        {
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            if (destinationType == typeof(string) && value != null && EnumType.IsInstanceOfType(value))
+            {
+                string resourceId = getDescription(value.ToString());
+                if (resourceId != null)
+                {
+                    return LocalResources.GetString(resourceId);
+                }
+            }
+            return base.ConvertTo(context, culture, value, destinationType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            string text = value as string;
+            if (text != null)
+            {
+                foreach (FieldInfo field in EnumType.GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    string resourceId = getDescription(field.Name);
+                    if (resourceId != null && LocalResources.GetString(resourceId) == text)
+                    {
+                        return field.GetValue(null);
+                    }
+                }
+            }
+            return base.ConvertFrom(context, culture, value);
+        }
+
+        /// <summary>
+        /// The [Description] of the named enum field, or null when it has none or the name is not
+        /// a single defined value.
+        /// </summary>
+        private string getDescription(string fieldName)
+        {
+            FieldInfo field = EnumType.GetField(fieldName, BindingFlags.Public | BindingFlags.Static);
+            if (field == null)
+            {
+                return null;
+            }
+            DescriptionAttribute attribute = Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute)) as DescriptionAttribute;
+            return attribute?.Description;
+        }
+    }
+}

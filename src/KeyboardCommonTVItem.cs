@@ -1,0 +1,14 @@
+namespace EvnoTec.ZaldeLix.Customization
+{
+    /// <summary>
+    /// The keyboard shortcuts node (its header is the text of ID_INFO3663), which shows the
+    /// information pane; its children are the ShortcutKeyTVItem and TemporaryOverrideTVItem nodes.
+    /// </summary>
+    internal class KeyboardCommonTVItem : CUIContainerTVItem
+    {
+        internal KeyboardCommonTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
+            : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
+        {
+        }
+    }
+}

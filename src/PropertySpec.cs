@@ -1,0 +1,9 @@
+namespace EvnoTec.ZaldeLix.Customization
+{
+    /// <summary>
+    /// The description of one property shown in the property pane.
+    /// </summary>
+    public class PropertySpec
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace EvnoTec.ZaldeLix.Customization
+{
+    /// <summary>
+    /// The Workspaces node of a file; its children are the WorkspaceTVItem nodes.
+    /// </summary>
+    internal class WorkspacesTVItem : CUIContainerTVItem
+    {
+        internal WorkspacesTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
+            : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
+        {
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EvnoTec.ZaldeLix.Customization;
+using EvnoTec.ZaldeLix.Windows.Data;
+using Xunit;
+
+namespace EvnoTec.ZaldeLix.Customization.Tests
+{
+    public class CommandListTests
+    {
+        private static RibbonControl addRibbonControl(CustomizationSection section, string name)
+        {
+            RibbonPanelSource panel = new RibbonPanelSource();
+            section.MenuGroup.RibbonRoot.RibbonPanelSources.Add(panel);
+            RibbonControl control = new RibbonControl();
+            control.Name = name;
+            panel.Items.Add(control);
+            return control;
+        }
+
+        [Fact]
+        public void ControlElementsListToolbarControlsAndEachRibbonControlOnce()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string mainPath = Path.Combine(folder, "main.cuix");
+            string partialPath = Path.Combine(folder, "partial.cuix");
+
+            CustomizationSection main = new CustomizationSection(mainPath);
+            addRibbonControl(main, "Layers");
+            main.Save();
+            // The partial file is a copy of the main file, so its control repeats the id under another name.
+            File.Copy(mainPath, partialPath);
+            CustomizationSection partial = new CustomizationSection(partialPath);
+            partial.MenuGroup.RibbonRoot.RibbonPanelSources[0].Items[0].Name = "Layers Again";
+            addRibbonControl(partial, "Styles");
+            partial.Save();
+            main.AddPartialMenuFile(partialPath);
+            main.Save();
+            DataBindings.setMainCuixPath(mainPath);
+
+            CommandList list = new CommandList();
+            list.initControlElements(main.MenuGroup);
+
+            List<CommandListItem> rows = list.Cast<CommandListItem>().ToList();
+            int[] toolbarControls = Enum.GetValues(typeof(ControlType)).Cast<int>().Where(i => i > 0 && i < 22).ToArray();
+            Assert.Equal(toolbarControls.Select(i => ((ControlType)i).ToString()),
+                rows.Where(r => r.Source == CommandList.ToolBarControl).Select(r => r.CommandName));
+            Assert.Equal(new[] { "Layers", "Styles" },
+                rows.Where(r => r.Source == CommandList.RibbonControl).Select(r => r.CommandName).OrderBy(n => n));
+            Assert.Equal(toolbarControls.Length + 2, list.Count);
+            Assert.All(rows, r => Assert.False(r.IsMenuMacro));
+        }
+
+        [Fact]
+        public void ControlTypesHaveTheirKeyTipNames()
+        {
+            Assert.Equal("LayerControl", CommandList.GetStringForControlType(ControlType.Layer));
+            Assert.Equal("RefblknameControl", CommandList.GetStringForControlType(ControlType.Blank));
+            Assert.Equal("CustomControl", CommandList.GetStringForControlType(ControlType.Custom));
+            Assert.Null(CommandList.GetStringForControlType((ControlType)0));
+        }
+
+        [Fact]
+        public void EachCommandTypeIndexHasItsOwnMask()
+        {
+            // The combo box holds "all commands" and the legacy entry before three command types.
+            List<CommandListFilter.CommandType> masks = new List<CommandListFilter.CommandType>();
+            for (int index = 2; index < 5; index++)
+            {
+                CommandListFilter filter = new CommandListFilter(index, 2, 3);
+                Assert.NotEqual(CommandListFilter.CommandType.Any, filter.Mask);
+                Assert.False(filter.IncludeControls);
+                masks.Add(filter.Mask);
+            }
+            Assert.Equal(3, masks.Distinct().Count());
+            Assert.Equal(CommandListFilter.verticalCommandGroup(1), masks[1]);
+
+            Assert.Equal(CommandListFilter.CommandType.Any, new CommandListFilter(0, 2, 3).Mask);
+            Assert.True(new CommandListFilter(1, 2, 3).IncludeControls);
+            Assert.Equal(CommandListFilter.CommandType.Any, new CommandListFilter(1, 2, 3).Mask);
+        }
+    }
+}
