@@ -1,7 +1,10 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -12,6 +15,17 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     public class CUITVItem : TreeViewItem
     {
+        /// <summary>
+        /// The header shows a blank icon slot before the header text; the header itself stays
+        /// plain text.
+        /// </summary>
+        private static readonly DataTemplate mHeaderTemplate = createHeaderTemplate();
+
+        /// <summary>
+        /// The header the node was made with, which UpdateLabel keeps unless a node computes its own.
+        /// </summary>
+        private readonly string mLabel;
+
         #region Construction
 
         /// <summary>
@@ -20,7 +34,30 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected CUITVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            CUIFile = custSection;
+            CUIFileDoc = Document.Documents.FirstOrDefault(d => d.CUIFile == custSection);
+            Tag = tag;
+            ItemType = type;
+            mLabel = isResourceId ? LocalResources.GetString(labelOrResourceId) : labelOrResourceId;
+            Header = mLabel;
+            HeaderTemplate = mHeaderTemplate;
+        }
+
+        private static DataTemplate createHeaderTemplate()
+        {
+            FrameworkElementFactory icon = new FrameworkElementFactory(typeof(Image));
+            icon.SetValue(FrameworkElement.WidthProperty, 16.0);
+            icon.SetValue(FrameworkElement.HeightProperty, 16.0);
+            icon.SetValue(FrameworkElement.MarginProperty, new Thickness(0, 0, 4, 0));
+            FrameworkElementFactory text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new Binding());
+            FrameworkElementFactory panel = new FrameworkElementFactory(typeof(StackPanel));
+            panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            panel.AppendChild(icon);
+            panel.AppendChild(text);
+            DataTemplate template = new DataTemplate { VisualTree = panel };
+            template.Seal();
+            return template;
         }
 
         #endregion
@@ -44,7 +81,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal new CUITVItem Parent
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return ItemsControlFromItemContainer(this) as CUITVItem; }
         }
 
         /// <summary>
@@ -52,7 +89,15 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal MultiSelectTreeView TreeView
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get
+            {
+                ItemsControl owner = ItemsControlFromItemContainer(this);
+                while (owner is CUITVItem)
+                {
+                    owner = ItemsControlFromItemContainer(owner);
+                }
+                return owner as MultiSelectTreeView;
+            }
         }
 
         /// <summary>
@@ -60,7 +105,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal int Index
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return ItemsControlFromItemContainer(this)?.Items.IndexOf(this) ?? -1; }
         }
 
         /// <summary>
@@ -68,7 +113,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal CUITVItem FirstItem
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return Items.Count > 0 ? Items[0] as CUITVItem : null; }
         }
 
         /// <summary>
@@ -76,7 +121,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected CUITVItem LastItem
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return Items.Count > 0 ? Items[Items.Count - 1] as CUITVItem : null; }
         }
 
         /// <summary>
@@ -84,7 +129,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal UidPair UidPair
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return new UidPair(CUIFile, (Tag as CustomizationElement)?.ElementID); }
         }
 
         /// <summary>
@@ -92,7 +137,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected bool IsEditEnable
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return CUIFile != null && !CUIFile.ReadOnly; }
         }
 
         /// <summary>
@@ -148,7 +193,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal virtual void UpdateLabel()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            Header = mLabel;
         }
 
         /// <summary>
@@ -156,7 +201,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal virtual void initChildItems()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            // A node whose model object has no parts to show builds no children.
         }
 
         /// <summary>
@@ -165,7 +210,10 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void loadSubTVItems()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            if (LazyLoad)
+            {
+                reInitChildItems();
+            }
         }
 
         /// <summary>
@@ -173,7 +221,9 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void reInitChildItems()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            LazyLoad = false;
+            Items.Clear();
+            initChildItems();
         }
 
         /// <summary>
@@ -181,7 +231,13 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected void createPlaceholderItem()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            Items.Add(new CUITVItem(CUIFile, null, TreeViewItemType.Unknown, TreeViewItemIconType.NoIcon, null, false));
+        }
+
+        protected override void OnExpanded(RoutedEventArgs e)
+        {
+            loadSubTVItems();
+            base.OnExpanded(e);
         }
 
         /// <summary>
@@ -189,17 +245,46 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal bool isShortcutTVItem()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            for (CUITVItem item = this; item != null; item = item.Parent)
+            {
+                if (item is KeyboardCommonTVItem)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         internal void BringIntoView(bool select)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            BringIntoView(select, false, false);
         }
 
+        /// <summary>
+        /// Expands the node's parents (and with expand the node itself), selects the node alone or
+        /// with addToSelection next to the selected nodes, and scrolls it into view.
+        /// </summary>
         internal void BringIntoView(bool select, bool addToSelection, bool expand)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            for (CUITVItem parent = Parent; parent != null; parent = parent.Parent)
+            {
+                parent.IsExpanded = true;
+            }
+            if (expand)
+            {
+                IsExpanded = true;
+            }
+            MultiSelectTreeView treeView = TreeView;
+            if (select && treeView != null)
+            {
+                ArrayList items = addToSelection ? new ArrayList(treeView.SelectedItems) : new ArrayList();
+                if (!items.Contains(this))
+                {
+                    items.Add(this);
+                }
+                treeView.SelectItems(items);
+            }
+            BringIntoView();
         }
 
         #endregion
@@ -207,11 +292,36 @@ namespace EvnoTec.ZaldeLix.Customization
         #region Context menu
 
         /// <summary>
+        /// A right click selects the node (unless it is selected already) and opens the context
+        /// menu that addContextMenuItems fills.
+        /// </summary>
+        protected override void OnMouseRightButtonUp(MouseButtonEventArgs e)
+        {
+            base.OnMouseRightButtonUp(e);
+            if (e.Handled)
+            {
+                return;
+            }
+            e.Handled = true;
+            if (TreeView == null || !TreeView.SelectedItems.Contains(this))
+            {
+                IsSelected = true;
+            }
+            ContextMenu cm = new ContextMenu();
+            addContextMenuItems(cm);
+            if (cm.Items.Count > 0)
+            {
+                cm.PlacementTarget = this;
+                cm.IsOpen = true;
+            }
+        }
+
+        /// <summary>
         /// Adds the node's own entries to its context menu.
         /// </summary>
         protected virtual void addContextMenuItems(ContextMenu cm)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            // A node with no commands of its own gets no context menu.
         }
 
         /// <summary>
@@ -219,12 +329,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected void addEditContextMenuItem(ContextMenu cm, string resourceId, RoutedEventHandler handler)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            addContextMenuItem(cm, resourceId, handler, IsEditEnable);
         }
 
         protected void addContextMenuItem(ContextMenu cm, string resourceId, RoutedEventHandler handler, bool isEnabled)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            addContextMenuItemEx(cm, LocalResources.GetString(resourceId), handler, isEnabled);
         }
 
         /// <summary>
@@ -232,12 +342,20 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected void addContextMenuItemEx(ContextMenu cm, string text, RoutedEventHandler handler, bool isEnabled)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            MenuItem item = new MenuItem { Header = text, IsEnabled = isEnabled };
+            item.Click += handler;
+            cm.Items.Add(item);
         }
 
+        /// <summary>
+        /// A separator; none is added at the top of the menu.
+        /// </summary>
         protected void addContextMenuItemSeparator(ContextMenu cm)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            if (cm.Items.Count > 0)
+            {
+                cm.Items.Add(new Separator());
+            }
         }
 
         /// <summary>
@@ -245,12 +363,32 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected void addContextMenuRenameRemove(ContextMenu cm, RoutedEventHandler renameHandler, RoutedEventHandler removeHandler, bool skipRename, bool addRemove)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            addContextMenuItemSeparator(cm);
+            if (!skipRename)
+            {
+                addEditContextMenuItem(cm, "ID_CUI3403", renameHandler);
+            }
+            if (addRemove)
+            {
+                addEditContextMenuItem(cm, "ID_CUI3404", removeHandler);
+            }
         }
 
         protected void addContextMenuDuplicateCopyPaste(ContextMenu cm, bool duplicate, bool copy, bool paste)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            addContextMenuItemSeparator(cm);
+            if (duplicate)
+            {
+                addEditContextMenuItem(cm, "IDS_Duplicate", commandDuplicate);
+            }
+            if (copy)
+            {
+                addContextMenuItem(cm, "IDS_Copy", commandCopy, true);
+            }
+            if (paste)
+            {
+                addContextMenuItem(cm, "ID_CUI3173", commandPaste, IsPasteAllowed() && IsEditEnable);
+            }
         }
 
         #endregion
@@ -308,6 +446,16 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         internal virtual void commandPaste(object sender, EventArgs e)
+        {
+            throw new NotImplementedException("Editing in the customize tree: context commands, copy and paste, drag and drop");
+        }
+
+        protected void commandDuplicate(object sender, EventArgs e)
+        {
+            throw new NotImplementedException("Editing in the customize tree: context commands, copy and paste, drag and drop");
+        }
+
+        protected void commandCopy(object sender, EventArgs e)
         {
             throw new NotImplementedException("Editing in the customize tree: context commands, copy and paste, drag and drop");
         }

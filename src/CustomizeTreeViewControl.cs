@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Data;
 using System.Windows.Controls;
 
 namespace EvnoTec.ZaldeLix.Customization
@@ -9,6 +11,27 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     public class CustomizeTreeViewControl : UserControl
     {
+        private readonly ComboBox mFileSelector = new ComboBox();
+        private readonly MultiSelectTreeView mTreeView = new MultiSelectTreeView();
+        private bool mSelectionChangedEnabled = true;
+
+        /// <summary>
+        /// The row chosen before the current one; the "add" row goes back to it.
+        /// </summary>
+        private int mLastFileIndex;
+
+        public CustomizeTreeViewControl()
+        {
+            DockPanel selectorPanel = new DockPanel();
+            selectorPanel.Children.Add(mFileSelector);
+            DockPanel.SetDock(selectorPanel, Dock.Top);
+            DockPanel content = new DockPanel();
+            content.Children.Add(selectorPanel);
+            content.Children.Add(mTreeView);
+            Content = content;
+            mFileSelector.SelectionChanged += fileSelectorSelectionChanged;
+        }
+
         /// <summary>
         /// The loaded main file; null until the first load.
         /// </summary>
@@ -16,7 +39,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal MultiSelectTreeView TreeView
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mTreeView; }
         }
 
         /// <summary>
@@ -24,15 +47,20 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal ComboBox FileSelector
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mFileSelector; }
         }
 
         /// <summary>
-        /// Opens the main file and its partial files and builds the tree.
+        /// Opens the main file and its partial files (on the first visit; later the open ones are
+        /// kept), builds the tree of all files and fills the command list from all files.
         /// </summary>
         internal void OnOpenAllCUIXs(bool firstVisit)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            if (firstVisit && !string.IsNullOrEmpty(MainWindow.MainCUIPath))
+            {
+                Document.OpenMainFile(MainWindow.MainCUIPath);
+            }
+            populate(null);
         }
 
         /// <summary>
@@ -40,7 +68,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void OnRepopulate()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            populate(null);
         }
 
         /// <summary>
@@ -48,7 +76,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void OnRepopulateKeepCurrent()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            populate(mFileSelector.SelectedIndex > 0 ? selectedPath() : null);
         }
 
         /// <summary>
@@ -56,7 +84,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void SelectionChangedEnable(bool enable)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            mSelectionChangedEnabled = enable;
         }
 
         internal void EnterCustomizeWorkspaceMode(WorkspaceTVItem workspaceTVItem)
@@ -67,6 +95,93 @@ namespace EvnoTec.ZaldeLix.Customization
         internal void ExitCustomizeWorkspaceMode()
         {
             throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+        }
+
+        /// <summary>
+        /// Lists the open files in the selector, selects the row of path (all files when null or
+        /// no longer open), shows its tree and fills the command list from all files.
+        /// </summary>
+        private void populate(string path)
+        {
+            MainCUIFile = Document.MainCuiFile;
+            if (MainCUIFile == null)
+            {
+                return;
+            }
+            ArrayList partialFiles = new ArrayList();
+            foreach (Document document in Document.PartialDocuments)
+            {
+                MainWindow.AddFile(partialFiles, document);
+            }
+            // Refilling and selecting are not handled as choices; the tree is built once below.
+            SelectionChangedEnable(false);
+            MainWindow.InitFileSelector(mFileSelector, partialFiles);
+            mFileSelector.SelectedIndex = 0;
+            if (path != null)
+            {
+                MainWindow.SelectMainFile(mFileSelector, path);
+            }
+            showSelectedFile();
+            MainWindow.Instance.initCommandListByAllCUIXs();
+        }
+
+        private string selectedPath()
+        {
+            return (mFileSelector.SelectedItem as DataRowView)?.Row[1] as string;
+        }
+
+        private void fileSelectorSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (!mSelectionChangedEnabled || mFileSelector.SelectedIndex < 0)
+            {
+                return;
+            }
+            if (selectedPath() == null)
+            {
+                addFile();
+                return;
+            }
+            showSelectedFile();
+        }
+
+        /// <summary>
+        /// Shows the tree of the selected row: the main file with its partial files for the first
+        /// two rows, a partial file alone for its row.
+        /// </summary>
+        private void showSelectedFile()
+        {
+            Document partial = mFileSelector.SelectedIndex > 1 ? Document.GetPartialDocument(selectedPath()) : null;
+            if (partial == null)
+            {
+                mTreeView.init(MainCUIFile, MultiSelectTreeView.TreeViewMode.MainFile, null);
+            }
+            else
+            {
+                mTreeView.init(partial.CUIFile, MultiSelectTreeView.TreeViewMode.PartialFile, null);
+            }
+            mLastFileIndex = mFileSelector.SelectedIndex;
+            MainWindow.SelectFile(mFileSelector, mLastFileIndex);
+        }
+
+        /// <summary>
+        /// The "add" row: a partial file chosen in the open dialog is listed in the main file and
+        /// opened, and its row is selected; cancelling goes back to the row chosen before.
+        /// </summary>
+        private void addFile()
+        {
+            System.Windows.Forms.OpenFileDialog fileDlg = new System.Windows.Forms.OpenFileDialog();
+            fileDlg.Filter = LocalResources.GetString("ID_CUI4006") + "|*" + CustomizationSection.EXTENSION_OPC;
+            if (fileDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                MainWindow.SelectFile(mFileSelector, mLastFileIndex);
+                return;
+            }
+            string path = System.IO.Path.GetFullPath(fileDlg.FileName);
+            if (Document.GetPartialDocument(path) == null && 0 != string.Compare(path, MainCUIFile.CUIFileName, StringComparison.OrdinalIgnoreCase))
+            {
+                Document.AddPartialDocument(path);
+            }
+            populate(path);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -9,6 +11,23 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     public class Document
     {
+        /// <summary>
+        /// Beside each saved file: the file a save replaced, and the file as it was before the
+        /// editor first saved over it.
+        /// </summary>
+        private const string BACKUP_EXTENSION = ".bak";
+        private const string ORIGINAL_EXTENSION = ".orig";
+
+        private static Document mMainCuiDoc;
+        private static readonly List<Document> mPartialDocuments = new List<Document>();
+
+        private CustomizationSection mCUIFile;
+
+        private Document(CustomizationSection custSection)
+        {
+            mCUIFile = custSection;
+        }
+
         #region Open documents
 
         /// <summary>
@@ -21,12 +40,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public static IEnumerable<Document> Documents
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return new[] { mMainCuiDoc }.Where(d => d != null).Concat(mPartialDocuments).ToList(); }
         }
 
         public static Document MainCuiDoc
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mMainCuiDoc; }
         }
 
         /// <summary>
@@ -34,7 +53,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public static CustomizationSection MainCuiFile
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mMainCuiDoc?.CUIFile; }
         }
 
         /// <summary>
@@ -42,12 +61,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public static IEnumerable<Document> PartialDocuments
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mPartialDocuments.ToList(); }
         }
 
         public static bool IsPartialDoc(Document document)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            return mPartialDocuments.Contains(document);
         }
 
         /// <summary>
@@ -55,7 +74,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public static Document GetPartialDocument(string path)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            return mPartialDocuments.FirstOrDefault(d => string.Equals(d.Filename, path, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>
@@ -63,7 +82,45 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public static void CloseAll()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            mMainCuiDoc = null;
+            mPartialDocuments.Clear();
+        }
+
+        /// <summary>
+        /// Opens the main file and the partial files it lists, in place of any open documents.
+        /// </summary>
+        internal static void OpenMainFile(string path)
+        {
+            CloseAll();
+            openMain(new CustomizationSection(path));
+        }
+
+        /// <summary>
+        /// Lists a partial file in the main file and opens it.
+        /// </summary>
+        internal static Document AddPartialDocument(string path)
+        {
+            Document document = new Document(MainCuiFile.AddPartialMenuFile(path));
+            mPartialDocuments.Add(document);
+            DocumentOpened?.Invoke(document, EventArgs.Empty);
+            return document;
+        }
+
+        private static void openMain(CustomizationSection mainSection)
+        {
+            if (mMainCuiDoc == null)
+            {
+                mMainCuiDoc = new Document(mainSection);
+            }
+            mMainCuiDoc.mCUIFile = mainSection;
+            DocumentOpened?.Invoke(mMainCuiDoc, EventArgs.Empty);
+            mPartialDocuments.Clear();
+            foreach (CustomizationSection partial in mainSection.getPartialCUIs())
+            {
+                Document document = new Document(partial);
+                mPartialDocuments.Add(document);
+                DocumentOpened?.Invoke(document, EventArgs.Empty);
+            }
         }
 
         #endregion
@@ -72,7 +129,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         public CustomizationSection CUIFile
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mCUIFile; }
         }
 
         /// <summary>
@@ -80,7 +137,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public string Filename
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mCUIFile.CUIFileName; }
         }
 
         /// <summary>
@@ -88,12 +145,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public bool IsNewFile
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return !File.Exists(Filename); }
         }
 
         public bool IsModified
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return mCUIFile.IsModified; }
         }
 
         /// <summary>
@@ -101,15 +158,39 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public bool Save()
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            try
+            {
+                SaveAs(Filename);
+                return true;
+            }
+            catch (FileSaveException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
-        /// Saves under a new path; throws FileSaveException when that fails.
+        /// Saves under a new path; throws FileSaveException when that fails. A file the save
+        /// replaces is kept as its backup, and as its original too when it has none yet.
         /// </summary>
         public void SaveAs(string path)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            try
+            {
+                if (File.Exists(path))
+                {
+                    if (!File.Exists(path + ORIGINAL_EXTENSION))
+                    {
+                        File.Copy(path, path + ORIGINAL_EXTENSION);
+                    }
+                    File.Copy(path, path + BACKUP_EXTENSION, true);
+                }
+                mCUIFile.SaveAs(path);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                throw new FileSaveException(LocalResources.GetString("IDS_SelectNewFileNameOrLocation"), e);
+            }
         }
 
         /// <summary>
@@ -117,7 +198,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public bool CanBeRestored
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return File.Exists(Filename + BACKUP_EXTENSION); }
         }
 
         /// <summary>
@@ -125,16 +206,29 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public bool CanBeReset
         {
-            get { throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask"); }
+            get { return File.Exists(Filename + ORIGINAL_EXTENSION); }
         }
 
         /// <summary>
-        /// Goes back to the backup (false) or to the file as it was first (true); this can replace
-        /// CUIFile and its menu group name.
+        /// Goes back to the backup (false) or to the file as it was first (true): the file is
+        /// copied back and opened again, which replaces CUIFile. Opening the main file again also
+        /// opens its partial files again.
         /// </summary>
         public void RestoreBackup(bool reset)
         {
-            throw new NotImplementedException("The CUI command opens the dialog on every loaded file; the tree browses; OK, Apply, Cancel save or ask");
+            File.Copy(Filename + (reset ? ORIGINAL_EXTENSION : BACKUP_EXTENSION), Filename, true);
+            if (this == mMainCuiDoc)
+            {
+                openMain(new CustomizationSection(Filename));
+                return;
+            }
+            // A partial file is opened again through the main file, where it then comes last.
+            string path = Filename;
+            MainCuiFile.RemovePartialMenuFile(mCUIFile);
+            mCUIFile = MainCuiFile.AddPartialMenuFile(path);
+            mPartialDocuments.Remove(this);
+            mPartialDocuments.Add(this);
+            DocumentOpened?.Invoke(this, EventArgs.Empty);
         }
 
         #endregion

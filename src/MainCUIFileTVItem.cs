@@ -52,6 +52,35 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
+        /// <summary>
+        /// One node per part of the file; a main file ends with its partial files.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            MenuGroup menuGroup = CUIFile.MenuGroup;
+            addPart(new WorkspacesTVItem(CUIFile, CUIFile.Workspaces, TreeViewItemType.Workspaces, TreeViewItemIconType.Workspaces, "IDS_Workspaces", true));
+            addPart(new QATToolbarsTVItem(CUIFile, menuGroup.RibbonRoot.QuickAccessToolbars, TreeViewItemType.QuickAccessToolbars, TreeViewItemIconType.QuickAccessToolbars, "IDS_QuickAccessToolbars", true));
+            addPart(new RootRibbonTVItem(CUIFile, menuGroup.RibbonRoot, TreeViewItemType.RibbonRoot, TreeViewItemIconType.RibbonRoot, "IDS_Ribbon", true));
+            addPart(new ToolbarsTVItem(CUIFile, menuGroup.Toolbars, TreeViewItemType.ToolBars, TreeViewItemIconType.ToolBars, "ID_INFO3729", true));
+            addPart(new MenusTVItem(menuGroup.PopMenus, CUIFile));
+            addPart(new QuickPropertyTVItem(CUIFile, menuGroup.QuickPropertiesObjectTypes, TreeViewItemType.QuickProperty, TreeViewItemIconType.QuickProperties, "ID_MENU0034", true));
+            addPart(new QuickPropertyTVItem(CUIFile, menuGroup.RolloverTooltipObjectTypes, TreeViewItemType.RolloverTooltip, TreeViewItemIconType.RolloverTooltips, "IDS_RolloverTooltips", true));
+            addPart(new KeyboardCommonTVItem(CUIFile, menuGroup.Accelerators, TreeViewItemType.KeyboardShortCuts, TreeViewItemIconType.KeyboardShortCuts, "ID_INFO3663", true));
+            addPart(new MouseButtonsTVItem(menuGroup.MouseButtons, CUIFile));
+            addPart(new LispFilesTVItem(menuGroup.LispFiles, CUIFile));
+            addPart(new PanelSetTVItem(menuGroup.DashboardPanelSet, CUIFile));
+            if (CUIFile.ParentCUI == null)
+            {
+                addPart(new PartialCUIFilesTVItem(CUIFile, null, TreeViewItemType.PartialCUIFiles, TreeViewItemIconType.PartialCUIFiles, "IDS_PartialCustomizationFiles", true));
+            }
+        }
+
+        private void addPart(CUITVItem part)
+        {
+            Items.Add(part);
+            part.initChildItems();
+        }
+
         protected override void addContextMenuItems(ContextMenu cm)
         {
             addContextMenuItemSeparator(cm);

@@ -2074,6 +2074,8 @@ namespace EvnoTec.ZaldeLix.Customization
                     if (!document.Save())
                     {
                         string msg = LocalResources.GetString("IDS_SelectNewFileNameOrLocation");
+                        ShowAlert(msg);
+                        SaveDocumentAs(document);
                     }
                 }
             }

@@ -167,7 +167,7 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 return false;
             }
-            if (menuTVItem.Tag == sMenuTVItem.PopMenu)
+            if (menuTVItem.Tag == sMenuTVItem.PopMenu || (menuTVItem as SubMenuTVItem)?.PopMenu == sMenuTVItem.PopMenu)
             {
                 return true;
             }

@@ -7,9 +7,41 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     internal class PanelRowTVItem : CUIContainerTVItem
     {
-        internal PanelRowTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
-            : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
+        internal PanelRowTVItem(ToolPanel toolPanel, CustomizationSection custSection)
+            : base(custSection, toolPanel, TreeViewItemType.PanelRow, TreeViewItemIconType.RibbonRow, null, false)
         {
+            UpdateLabel();
+        }
+
+        internal override void UpdateLabel()
+        {
+            Header = Util.ReplaceNewLineWithSpace(((ToolPanel)Tag).Name);
+        }
+
+        /// <summary>
+        /// One node per item of the tool panel; a flyout shows the buttons of its own tool panel.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            foreach (ToolbarItemBase toolbarItem in ((ToolPanel)Tag).ToolbarItems)
+            {
+                ToolbarButton toolbarButton = toolbarItem as ToolbarButton;
+                CUITVItem item;
+                if (toolbarButton != null)
+                {
+                    item = toolbarButton.IsSeparator ? new PanelItemSeparatorTVItem(toolbarButton, CUIFile) : new PanelItemTVItem(toolbarButton, CUIFile);
+                }
+                else if (toolbarItem is ToolbarControl)
+                {
+                    item = new PanelControlTVItem((ToolbarControl)toolbarItem, CUIFile);
+                }
+                else
+                {
+                    item = new PanelFlyoutTVItem((ToolbarFlyout)toolbarItem, CUIFile);
+                }
+                Items.Add(item);
+                item.initChildItems();
+            }
         }
 
         /// <summary>

@@ -6,9 +6,14 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     internal class PartialCUIFileTVItem : MainCUIFileTVItem
     {
+        /// <summary>
+        /// The tag is the section, so the node shows the file's properties and its restore and
+        /// reset entries name the file.
+        /// </summary>
         internal PartialCUIFileTVItem(CustomizationSection custSection)
             : base(custSection, TreeViewItemType.PartialCUIFile, TreeViewItemIconType.PartialCUIFile)
         {
+            Tag = custSection;
         }
     }
 }

@@ -9,5 +9,18 @@ namespace EvnoTec.ZaldeLix.Customization
             : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
         {
         }
+
+        /// <summary>
+        /// One node per partial file the main file lists, with the file's parts.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            foreach (CustomizationSection partial in CUIFile.getPartialCUIs())
+            {
+                PartialCUIFileTVItem item = new PartialCUIFileTVItem(partial);
+                Items.Add(item);
+                item.initChildItems();
+            }
+        }
     }
 }

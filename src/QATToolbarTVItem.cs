@@ -3,10 +3,10 @@ namespace EvnoTec.ZaldeLix.Customization
     /// <summary>
     /// A quick access toolbar; its items get no panel preview.
     /// </summary>
-    internal class QATToolbarTVItem : CUIContainerTVItem
+    internal class QATToolbarTVItem : RibbonItemTVItem
     {
-        internal QATToolbarTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
-            : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
+        internal QATToolbarTVItem(QuickAccessToolbar toolbar, CustomizationSection custSection)
+            : base(toolbar, custSection, TreeViewItemType.QuickAccessToolbars, TreeViewItemIconType.QuickAccessToolbar)
         {
         }
     }

@@ -12,6 +12,19 @@ namespace EvnoTec.ZaldeLix.Customization
         {
         }
 
+        /// <summary>
+        /// One node per quick access toolbar, with its items.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            foreach (QuickAccessToolbar toolbar in (ModelCollection<QuickAccessToolbar>)Tag)
+            {
+                QATToolbarTVItem item = new QATToolbarTVItem(toolbar, CUIFile);
+                Items.Add(item);
+                item.initChildItems();
+            }
+        }
+
         internal void EnterCustomizeWorkspaceMode(Workspace workspace)
         {
             throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");

@@ -3,10 +3,10 @@ namespace EvnoTec.ZaldeLix.Customization
     /// <summary>
     /// A ribbon split button and its buttons.
     /// </summary>
-    internal class RibbonSplitButtonTVItem : CUIContainerTVItem
+    internal class RibbonSplitButtonTVItem : RibbonItemTVItem
     {
-        internal RibbonSplitButtonTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
-            : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
+        internal RibbonSplitButtonTVItem(RibbonSplitButton splitButton, CustomizationSection custSection)
+            : base(splitButton, custSection, TreeViewItemType.RibbonSplitButton, TreeViewItemIconType.RibbonSplitButton)
         {
         }
     }

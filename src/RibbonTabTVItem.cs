@@ -3,10 +3,10 @@ namespace EvnoTec.ZaldeLix.Customization
     /// <summary>
     /// A ribbon tab; its children refer to the tab's panels.
     /// </summary>
-    internal class RibbonTabTVItem : CUIContainerTVItem
+    internal class RibbonTabTVItem : RibbonItemTVItem
     {
-        internal RibbonTabTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
-            : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
+        internal RibbonTabTVItem(RibbonTabSource tab, CustomizationSection custSection)
+            : base(tab, custSection, TreeViewItemType.RibbonTab, TreeViewItemIconType.RibbonTab)
         {
         }
     }

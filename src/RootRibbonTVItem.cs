@@ -12,6 +12,26 @@ namespace EvnoTec.ZaldeLix.Customization
         {
         }
 
+        /// <summary>
+        /// The file's tabs, then its panels.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            RibbonRoot ribbonRoot = (RibbonRoot)Tag;
+            foreach (RibbonTabSource tab in ribbonRoot.RibbonTabSources)
+            {
+                Items.Add(new RibbonTabTVItem(tab, CUIFile));
+            }
+            foreach (RibbonPanelSource panel in ribbonRoot.RibbonPanelSources)
+            {
+                Items.Add(new RibbonPanelSourceTVItem(panel, CUIFile));
+            }
+            foreach (CUITVItem item in Items)
+            {
+                item.initChildItems();
+            }
+        }
+
         internal void EnterCustomizeWorkspaceMode(Workspace workspace)
         {
             throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");

@@ -1,5 +1,3 @@
-using System;
-
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
@@ -10,7 +8,7 @@ namespace EvnoTec.ZaldeLix.Customization
         internal SubMenuTVItem(PopMenuRef menuRef, CustomizationSection custSection)
             : base(custSection, menuRef, TreeViewItemType.SubMenu, TreeViewItemIconType.MenuOrSubMenu, null, false)
         {
-            throw new NotImplementedException("Editing in the customize tree: context commands, copy and paste, drag and drop");
+            UpdateLabel();
         }
 
         /// <summary>
@@ -18,7 +16,32 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal new PopMenu PopMenu
         {
-            get { throw new NotImplementedException("Editing in the customize tree: context commands, copy and paste, drag and drop"); }
+            get { return CUIFile.getPopMenu(((PopMenuRef)Tag).MenuReference); }
+        }
+
+        internal override void UpdateLabel()
+        {
+            Header = Util.ReplaceNewLineWithSpace(PopMenu?.DisplayName);
+        }
+
+        /// <summary>
+        /// The items of the referenced menu, built as a menu builds its own.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            PopMenu popMenu = PopMenu;
+            if (popMenu == null)
+            {
+                return;
+            }
+            if (LazyLoad && popMenu.PopMenuItems.Count > 0)
+            {
+                createPlaceholderItem();
+            }
+            else
+            {
+                populateMenuItems(popMenu, CUIFile, this, false);
+            }
         }
     }
 }

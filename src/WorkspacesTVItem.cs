@@ -9,5 +9,16 @@ namespace EvnoTec.ZaldeLix.Customization
             : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
         {
         }
+
+        /// <summary>
+        /// One node per workspace of the file, labelled with its name.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            foreach (Workspace workspace in CUIFile.Workspaces)
+            {
+                Items.Add(new WorkspaceTVItem(CUIFile, workspace, TreeViewItemType.Workspace, TreeViewItemIconType.Workspace, workspace.Name, false));
+            }
+        }
     }
 }

@@ -1,0 +1,54 @@
+namespace EvnoTec.ZaldeLix.Customization
+{
+    /// <summary>
+    /// The dashboard panels node of a file, with one PanelTVItem per panel.
+    /// </summary>
+    internal class PanelSetTVItem : CUIContainerTVItem
+    {
+        internal PanelSetTVItem(PanelSet panelSet, CustomizationSection custSection)
+            : base(custSection, panelSet, TreeViewItemType.Panels, TreeViewItemIconType.Legacy, "IDS_DashboardPanels", true)
+        {
+        }
+
+        internal override void initChildItems()
+        {
+            foreach (Panel panel in ((PanelSet)Tag).Panels)
+            {
+                PanelTVItem item = new PanelTVItem(panel, CUIFile);
+                Items.Add(item);
+                item.initChildItems();
+            }
+        }
+    }
+
+    /// <summary>
+    /// A dashboard panel, with one PanelRowTVItem per row whose tool panel the file has.
+    /// </summary>
+    internal class PanelTVItem : CUIContainerTVItem
+    {
+        internal PanelTVItem(Panel panel, CustomizationSection custSection)
+            : base(custSection, panel, TreeViewItemType.Panel, TreeViewItemIconType.RibbonPanel, null, false)
+        {
+            UpdateLabel();
+        }
+
+        internal override void UpdateLabel()
+        {
+            Header = Util.ReplaceNewLineWithSpace(((Panel)Tag).Name);
+        }
+
+        internal override void initChildItems()
+        {
+            foreach (string alias in ((Panel)Tag).Rows)
+            {
+                ToolPanel toolPanel = CUIFile.MenuGroup.ToolPanels.FindToolPanelWithAlias(alias);
+                if (toolPanel != null)
+                {
+                    PanelRowTVItem item = new PanelRowTVItem(toolPanel, CUIFile);
+                    Items.Add(item);
+                    item.initChildItems();
+                }
+            }
+        }
+    }
+}
