@@ -38,6 +38,14 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
+        /// The filter of a macro row: the command type of its file.
+        /// </summary>
+        internal CommandListFilter(CommandType mask)
+        {
+            Mask = mask;
+        }
+
+        /// <summary>
         /// Decodes a combo box index. Index 0 (or -1, nothing selected) is "All commands"; the
         /// indexes below fixedItems after it hold the legacy entry, which lists the controls as
         /// well; the next commandTypeCount indexes are the command types, in the order they were
@@ -71,6 +79,19 @@ namespace EvnoTec.ZaldeLix.Customization
         /// The control kind of a control row; null for any other filter.
         /// </summary>
         internal ControlElement? Element { get; private set; }
+
+        /// <summary>
+        /// Whether this (combo box) filter shows a row with that filter: a control row when it
+        /// includes the controls, a macro row when its mask is Any or shares the row's bit.
+        /// </summary>
+        internal bool Matches(CommandListFilter rowFilter)
+        {
+            if (rowFilter.Element != null)
+            {
+                return IncludeControls;
+            }
+            return Mask == CommandType.Any || (Mask & rowFilter.Mask) != 0;
+        }
 
         /// <summary>
         /// The mask of the command type at the given position among the command types (0 is the

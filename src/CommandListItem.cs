@@ -16,7 +16,26 @@ namespace EvnoTec.ZaldeLix.Customization
             mCustSection = custSection;
             Filter = filter;
             CommandName = displayName ?? name;
+            UidPair = new UidPair(custSection, name, filter.Element == CommandListFilter.ControlElement.ToolBarControl ?
+                UidPair.ControlInterfaceType.Toolbar : UidPair.ControlInterfaceType.Ribbon);
         }
+
+        /// <summary>
+        /// A macro row of the file custSection; the filter carries the file's command type.
+        /// </summary>
+        internal CommandListItem(CustomizationSection custSection, MenuMacro menuMacro, CommandListFilter filter)
+        {
+            mCustSection = custSection;
+            Filter = filter;
+            MenuMacro = menuMacro;
+            CommandName = menuMacro.macro.Name;
+            UidPair = new UidPair(custSection, menuMacro.ElementID);
+        }
+
+        /// <summary>
+        /// The row's section and uid: the macro's id, or the control's name.
+        /// </summary>
+        internal UidPair UidPair { get; private set; }
 
         /// <summary>
         /// The macro the row shows; null for a toolbar or ribbon control row.

@@ -1515,9 +1515,13 @@ namespace EvnoTec.ZaldeLix.Customization
 
         private void doFindReplace(CommandListControl commandListControl, UidPair uidPair, bool replace)
         {
+            // The dialog starts with the command's name; a read-only file allows no replacing.
+            new FindReplace(replace, commandListControl?.getItemByUid(uidPair)?.CommandName, true == uidPair?.CustSection?.ReadOnly) { Owner = this }.ShowDialog();
         }
         public void doFindReplace(System.Windows.Controls.TreeView treeview, bool replace)
         {
+            CUITVItem item = treeview?.SelectedItem as CUITVItem;
+            new FindReplace(replace, item?.Header as string, true == item?.CUIFile?.ReadOnly) { Owner = this }.ShowDialog();
         }
 
         #endregion
