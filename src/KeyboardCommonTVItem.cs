@@ -10,5 +10,25 @@ namespace EvnoTec.ZaldeLix.Customization
             : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
         {
         }
+
+        /// <summary>
+        /// One node per shortcut key of the file, then one per temporary override.
+        /// </summary>
+        internal override void initChildItems()
+        {
+            MenuGroup menuGroup = CUIFile?.MenuGroup;
+            if (menuGroup == null)
+            {
+                return;
+            }
+            foreach (MenuAccelerator accelerator in menuGroup.Accelerators)
+            {
+                Items.Add(new ShortcutKeyTVItem(accelerator, CUIFile));
+            }
+            foreach (TemporaryOverride temporaryOverride in menuGroup.TemporaryOverrides)
+            {
+                Items.Add(new TemporaryOverrideTVItem(temporaryOverride, CUIFile));
+            }
+        }
     }
 }

@@ -49,6 +49,7 @@ namespace EvnoTec.ZaldeLix.Customization {
             typeComboBoxItem2.Content = LocalResources.GetString ("IDS_AcceleratorKey");
             typeComboBoxItem3.Content = "TemporaryOverride";
             copyButton.Content = LocalResources.GetString ("ID_CUI3637");
+            statusComboBox.SelectedIndex = 0;
         }
 
         internal ShortcutKeyListView ListView {
@@ -81,8 +82,8 @@ namespace EvnoTec.ZaldeLix.Customization {
         }
 
         private void EndAdding (Type showType) {
-            // Setting SelectedIndex can raise SelectionChanged, but that handler is empty, so the
-            // refresh below is what applies the filter.
+            // Setting SelectedIndex raises SelectionChanged only when the index changes, so the
+            // refresh below applies the filter to the new items.
             typeComboBox.SelectedIndex = (int)showType;
             updateShortcutKeyListItems ();
 
@@ -135,13 +136,14 @@ namespace EvnoTec.ZaldeLix.Customization {
                 bool ownerMatch = false;
 
                 // Name changes match on the shared macro reference, so every accelerator that runs
-                // the same macro is renamed.
+                // the same macro is renamed; a temporary override matches itself.
                 if (e.ShortcutKeyAction == ShortcutKeyChangeAction.KeyboardShortcutNameChange) {
                     var kAcccel = tmpItem.Object as MenuAccelerator;
                     var sAccel = shortcutKeyChangedOwner as MenuAccelerator;
 
                     if (kAcccel != null && sAccel != null &&
-                        ((CustomizationReference)kAcccel).MenuMacroReference == ((CustomizationReference)sAccel).MenuMacroReference) {
+                        ((CustomizationReference)kAcccel).MenuMacroReference == ((CustomizationReference)sAccel).MenuMacroReference
+                        || sAccel == null && tmpItem.Uid == ((ElementBase)shortcutKeyChangedOwner).ElementID) {
                         ownerMatch = true;
                     }
                 } else if (ShortcutKeyChangeAction.CommandOrQuantityChange == e.ShortcutKeyAction && tmpItem.Uid == ((ElementBase)shortcutKeyChangedOwner).ElementID) {
@@ -213,7 +215,7 @@ namespace EvnoTec.ZaldeLix.Customization {
         }
 
         private void typeComboBoxSelectionChanged (object sender, SelectionChangedEventArgs e) {
-
+            updateShortcutKeyListItems ();
         }
     }
 }

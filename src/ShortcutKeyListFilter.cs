@@ -15,5 +15,11 @@ namespace EvnoTec.ZaldeLix.Customization
         internal ShortcutKeyListControl.Type ShowType { get; private set; }
 
         internal ShortcutKeyListControl.Status ShowStatus { get; private set; }
+
+        internal bool matches(ShortcutKeyListItem item)
+        {
+            return (ShowType == ShortcutKeyListControl.Type.All || item.ItemType == ShowType)
+                && (ShowStatus == ShortcutKeyListControl.Status.All || item.Status == ShowStatus);
+        }
     }
 }

@@ -28,6 +28,16 @@ namespace EvnoTec.ZaldeLix.Customization
 
         public string Uid { get; private set; }
 
+        internal ShortcutKeyListControl.Type ItemType
+        {
+            get { return mType; }
+        }
+
+        internal ShortcutKeyListControl.Status Status
+        {
+            get { return mStatus; }
+        }
+
         public object Object { get; private set; }
 
         public string Name { get; set; }
@@ -62,9 +72,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
         /// <summary>
         /// Columns: 0 name, 1 keys, 2 type, 3 status, 4 source (the menu group); type and status
-        /// give the texts of their descriptions.
+        /// give the texts of their descriptions. The list's columns bind to it.
         /// </summary>
-        string IListItem.this[int index]
+        public string this[int index]
         {
             get
             {

@@ -264,7 +264,18 @@ namespace EvnoTec.ZaldeLix.Customization
         public string MacroID
         {
             get { return mMacroID; }
-            set { assign(ref mMacroID, value); }
+            set
+            {
+                if (mMacroID != value)
+                {
+                    assign(ref mMacroID, value);
+                    // A shortcut key goes by its macro's name, so another macro renames it.
+                    if (this is MenuAccelerator)
+                    {
+                        CustomizationSection?.raiseShortcutKeyChanged((MenuAccelerator)this, ShortcutKeyChangeAction.KeyboardShortcutNameChange);
+                    }
+                }
+            }
         }
 
         public MenuMacro MenuMacroReference
@@ -336,6 +347,7 @@ namespace EvnoTec.ZaldeLix.Customization
             RibbonRoot = adopt(new RibbonRoot());
             MouseButtons = new ButtonGroupCollection(this);
             Accelerators = new ModelCollection<MenuAccelerator>(this);
+            TemporaryOverrides = new ModelCollection<TemporaryOverride>(this);
             QuickPropertiesObjectTypes = new ObjectTypeCollection(this);
             RolloverTooltipObjectTypes = new ObjectTypeCollection(this);
             LispFiles = new LspFileCollection(this);
@@ -361,6 +373,7 @@ namespace EvnoTec.ZaldeLix.Customization
         public RibbonRoot RibbonRoot { get; }
         public ButtonGroupCollection MouseButtons { get; }
         public ModelCollection<MenuAccelerator> Accelerators { get; }
+        public ModelCollection<TemporaryOverride> TemporaryOverrides { get; }
         public ObjectTypeCollection QuickPropertiesObjectTypes { get; }
         public ObjectTypeCollection RolloverTooltipObjectTypes { get; }
         public LspFileCollection LispFiles { get; }

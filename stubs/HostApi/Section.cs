@@ -298,9 +298,9 @@ namespace EvnoTec.ZaldeLix.Customization
             Modified?.Invoke(this, EventArgs.Empty);
         }
 
-        internal void raiseShortcutKeyChanged(MenuAccelerator accelerator, ShortcutKeyChangeAction action)
+        internal void raiseShortcutKeyChanged(IShortcut shortcut, ShortcutKeyChangeAction action)
         {
-            ShortcutKeyChanged?.Invoke(this, new ShortcutKeyChangedEventArgs(accelerator, action));
+            ShortcutKeyChanged?.Invoke(this, new ShortcutKeyChangedEventArgs(shortcut, action));
         }
 
         internal static object deepCopy(object graph)

@@ -1,14 +1,23 @@
-// Stand-in for the host: keyboard shortcuts (MenuAccelerator) and the event a section raises
-// when one changes, replacing the host's shortcut classes.
+// Stand-in for the host: keyboard shortcuts (MenuAccelerator, TemporaryOverride) and the event a
+// section raises when one changes, replacing the host's shortcut classes.
 using System;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
-    /// A key combination that runs a macro.
+    /// An element that a key combination is assigned to.
+    /// </summary>
+    public interface IShortcut
+    {
+        string ShortcutName();
+        string ShortcutKey();
+    }
+
+    /// <summary>
+    /// A key combination that runs a macro; it goes by the macro's name.
     /// </summary>
     [Serializable]
-    public class MenuAccelerator : CustomizationReference
+    public class MenuAccelerator : CustomizationReference, IShortcut
     {
         private string mKeys;
 
@@ -39,6 +48,54 @@ namespace EvnoTec.ZaldeLix.Customization
         }
     }
 
+    /// <summary>
+    /// A key combination that changes a setting while it is held down.
+    /// </summary>
+    [Serializable]
+    public class TemporaryOverride : CustomizationElement, IShortcut
+    {
+        private string mKeys;
+
+        public override string Name
+        {
+            get { return base.Name; }
+            set
+            {
+                if (base.Name != value)
+                {
+                    base.Name = value;
+                    CustomizationSection?.raiseShortcutKeyChanged(this, ShortcutKeyChangeAction.KeyboardShortcutNameChange);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The keys as text, e.g. "SHIFT+A".
+        /// </summary>
+        public string Keys
+        {
+            get { return mKeys; }
+            set
+            {
+                if (mKeys != value)
+                {
+                    assign(ref mKeys, value);
+                    CustomizationSection?.raiseShortcutKeyChanged(this, ShortcutKeyChangeAction.CommandOrQuantityChange);
+                }
+            }
+        }
+
+        public string ShortcutName()
+        {
+            return Name;
+        }
+
+        public string ShortcutKey()
+        {
+            return mKeys;
+        }
+    }
+
     public enum ShortcutKeyChangeAction
     {
         KeyboardShortcutNameChange,
@@ -47,13 +104,13 @@ namespace EvnoTec.ZaldeLix.Customization
 
     public class ShortcutKeyChangedEventArgs : EventArgs
     {
-        public ShortcutKeyChangedEventArgs(MenuAccelerator shortcut, ShortcutKeyChangeAction action)
+        public ShortcutKeyChangedEventArgs(IShortcut shortcut, ShortcutKeyChangeAction action)
         {
             ShortcutKeyChanged = shortcut;
             ShortcutKeyAction = action;
         }
 
-        public MenuAccelerator ShortcutKeyChanged { get; }
+        public IShortcut ShortcutKeyChanged { get; }
         public ShortcutKeyChangeAction ShortcutKeyAction { get; }
     }
 }
