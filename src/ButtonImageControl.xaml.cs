@@ -32,6 +32,14 @@ namespace EvnoTec.ZaldeLix.Customization
 
         private CustomizationSection mCustSection;
 
+        /// <summary>
+        /// The file of the item shown; images imported into the list go there.
+        /// </summary>
+        internal CustomizationSection CustSection
+        {
+            get { return mCustSection; }
+        }
+
         #endregion // Properties
 
         #region Constructor

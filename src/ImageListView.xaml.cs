@@ -1,8 +1,10 @@
 using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -19,16 +21,52 @@ namespace EvnoTec.ZaldeLix.Customization
             //Create the context menu and its items.
             contextMenuImage = new ContextMenu();
             MenuItem mnuImportImage = new MenuItem();
-            // This label is not looked up from the localized resources, unlike the other dialogs.
-            mnuImportImage.Header = "Import Image";
+            mnuImportImage.Header = LocalResources.GetString("IDS_ImportImage");
             mnuImportImage.Click += new RoutedEventHandler(commandImportImage);
             contextMenuImage.Items.Add(mnuImportImage);
+            ContextMenu = contextMenuImage;
         }
         #endregion Constructors
 
         #region Event Handlers
+        /// <summary>
+        /// Packages the chosen image file, under its file name, in the file of the item the
+        /// button image pane shows (the main file when it shows none) and lists it. A file that
+        /// is not an image is reported and left out.
+        /// </summary>
         void commandImportImage(object sender, EventArgs e)
         {
+            string path;
+            using (System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog())
+            {
+                dialog.Filter = LocalResources.GetString("ID_DLG0022");
+                dialog.Title = LocalResources.GetString("IDS_ImportImage");
+                if (System.Windows.Forms.DialogResult.OK != dialog.ShowDialog())
+                    return;
+                path = dialog.FileName;
+            }
+            CustomizationSection custSection = MainWindow.Instance?.ButtonImageControl?.CustSection ?? Document.MainCuiFile;
+            if (null == custSection)
+                return;
+
+            byte[] bitmap = File.ReadAllBytes(path);
+            try
+            {
+                BitmapDecoder.Create(new MemoryStream(bitmap), BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+            }
+            catch (NotSupportedException)
+            {
+                MainWindow.ShowAlert(LocalResources.GetString("IDS_NotAnImage"));
+                return;
+            }
+            string imageName = Path.GetFileNameWithoutExtension(path);
+            custSection.GetCUI().PackagedImages[imageName] = new MenuPackage.ImageInfo { Bitmap = bitmap };
+            custSection.SetIsModified();
+            ImageManager.AddImage(imageName, custSection.MenuGroupName);
+            Items.Refresh();
+            int index = ImageManager.IndexOf(imageName, custSection.MenuGroupName);
+            if (-1 != index)
+                ScrollIntoView(ImageManager.ImageList[index]);
         }
 
         //Image item Mouse Events

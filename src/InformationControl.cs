@@ -1,4 +1,4 @@
-using System;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace EvnoTec.ZaldeLix.Customization
@@ -8,14 +8,25 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     public class InformationControl : UserControl
     {
+        private readonly TextBlock mTitle = new TextBlock { FontWeight = FontWeights.Bold, Margin = new Thickness(0, 0, 0, 6), TextWrapping = TextWrapping.Wrap };
+        private readonly TextBlock mDescription = new TextBlock { TextWrapping = TextWrapping.Wrap };
+
+        public InformationControl()
+        {
+            StackPanel panel = new StackPanel { Margin = new Thickness(6) };
+            panel.Children.Add(mTitle);
+            panel.Children.Add(mDescription);
+            Content = new ScrollViewer { Content = panel, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+        }
+
         internal string Title
         {
-            set { throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders"); }
+            set { mTitle.Text = value; }
         }
 
         internal string Description
         {
-            set { throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders"); }
+            set { mDescription.Text = value; }
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Controls;
 using System.Windows.Media;
 
@@ -6,13 +5,15 @@ namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
     /// The toolbar preview's control for a toolbar button or flyout; an item of unknown kind gets
-    /// an empty one.
+    /// an empty one. It shows the item's name until it is given an image.
     /// </summary>
     internal class PreviewToolBarButton : Button, IPreviewToolBarItem
     {
         internal PreviewToolBarButton(ToolbarItemBase item)
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            ToolbarItem = item;
+            Content = item?.Name;
+            ToolTip = item?.Name;
         }
 
         public ToolbarItemBase ToolbarItem { get; private set; }
@@ -22,7 +23,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public Toolbar Toolbar
         {
-            get { throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders"); }
+            get { return ToolbarItem?.Parent; }
         }
 
         public bool IsSelected { get; set; }
@@ -34,7 +35,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal ImageSource ImageSource
         {
-            set { throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders"); }
+            set { Content = new Image { Source = value, Stretch = Stretch.None }; }
         }
     }
 }

@@ -1,16 +1,18 @@
-using System;
 using System.Windows.Controls;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
-    /// The toolbar preview's control for a toolbar control.
+    /// The toolbar preview's control for a toolbar control: an empty combo box named after the
+    /// control's kind.
     /// </summary>
     internal class PreviewToolBarComboBox : ComboBox, IPreviewToolBarItem
     {
         internal PreviewToolBarComboBox(ToolbarItemBase item)
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            ToolbarItem = item;
+            Width = 120;
+            ToolTip = LocalResources.GetString("IDS_" + (item as ToolbarControl)?.ControlType);
         }
 
         public ToolbarItemBase ToolbarItem { get; private set; }
@@ -20,7 +22,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public Toolbar Toolbar
         {
-            get { throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders"); }
+            get { return ToolbarItem?.Parent; }
         }
 
         public bool IsSelected { get; set; }

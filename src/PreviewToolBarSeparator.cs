@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Controls;
 
 namespace EvnoTec.ZaldeLix.Customization
@@ -10,7 +9,7 @@ namespace EvnoTec.ZaldeLix.Customization
     {
         internal PreviewToolBarSeparator(ToolbarItemBase item)
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            ToolbarItem = item;
         }
 
         public ToolbarItemBase ToolbarItem { get; private set; }
@@ -20,7 +19,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public Toolbar Toolbar
         {
-            get { throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders"); }
+            get { return ToolbarItem?.Parent; }
         }
 
         public bool IsSelected { get; set; }

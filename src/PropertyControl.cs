@@ -1,24 +1,59 @@
 using System;
+using System.ComponentModel;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Forms.Integration;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
-    /// The property pane: the editable properties of the selected element or file.
+    /// The property pane: the editable properties of the selected element or file, in a Windows
+    /// Forms property grid showing a PropertyBag. Its context menu resets a property that can be
+    /// reset (those of a macro).
     /// </summary>
     public class PropertyControl : UserControl
     {
+        private readonly System.Windows.Forms.PropertyGrid mGrid = new System.Windows.Forms.PropertyGrid();
+
+        /// <summary>
+        /// The element or file shown; null when the pane is empty.
+        /// </summary>
+        private ElementBase mShown;
+
+        /// <summary>
+        /// The tree node that shows the element, whose label follows its changes; may be null.
+        /// </summary>
+        private CUITVItem mNode;
+
+        /// <summary>
+        /// The macro the shown element is or runs; null when there is none.
+        /// </summary>
+        private MenuMacro mMacro;
+
         /// <summary>
         /// Raised for the pane's actions, for example ResetDefaults with the macro's uid.
         /// </summary>
         public event PropertyEventHandler EventHandler;
+
+        public PropertyControl()
+        {
+            mGrid.HelpVisible = false;
+            mGrid.ToolbarVisible = false;
+            mGrid.PropertyValueChanged += gridPropertyValueChanged;
+            System.Windows.Forms.ContextMenuStrip contextMenu = new System.Windows.Forms.ContextMenuStrip();
+            contextMenu.Items.Add(LocalResources.GetString("IDS_ResetProperty"), null, resetClicked);
+            contextMenu.Opening += contextMenuOpening;
+            mGrid.ContextMenuStrip = contextMenu;
+            Content = new WindowsFormsHost { Child = mGrid };
+        }
 
         /// <summary>
         /// Shows the element's properties; node, when given, is the tree node that shows it.
         /// </summary>
         internal void SetProperties(CustomizationElement element, CUITVItem node)
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            PropertyBag bag = PropertyBag.ForElement(element, resetMacro);
+            show(bag, element, node, bag.Macro);
         }
 
         /// <summary>
@@ -26,12 +61,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void SetCustomizationSectionProperties(CustomizationSection custSection, CUITVItem node)
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            show(PropertyBag.ForSection(custSection), custSection, node, null);
         }
 
         internal void Clear()
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            show(null, null, null, null);
         }
 
         /// <summary>
@@ -39,7 +74,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void Refresh()
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            mGrid.Refresh();
         }
 
         /// <summary>
@@ -47,7 +82,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal static void MarkDirtyAndUpdate()
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            PropertyControl control = MainWindow.Instance?.CustPagePropertyControl;
+            if (null != control)
+            {
+                control.mShown?.SetIsModified();
+                control.Refresh();
+            }
         }
 
         /// <summary>
@@ -55,7 +95,63 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void wSToolbarChangedRefresh(object sender, EventArgs e)
         {
-            throw new NotImplementedException("The right pane: properties and their editors, information, button image, previews, expanders");
+            Refresh();
+        }
+
+        private void show(PropertyBag bag, ElementBase shown, CUITVItem node, MenuMacro macro)
+        {
+            mShown = shown;
+            mNode = node;
+            mMacro = macro;
+            mGrid.SelectedObject = bag;
+        }
+
+        private void resetMacro(MenuMacro menuMacro)
+        {
+            EventHandler?.Invoke(this, new PropertyEventArgs(PropertyEventAction.ResetDefaults, menuMacro.CustomizationSection, menuMacro.ElementID));
+        }
+
+        /// <summary>
+        /// After a change the tree label, the command list row and the visible previews show the
+        /// new values.
+        /// </summary>
+        private void gridPropertyValueChanged(object sender, System.Windows.Forms.PropertyValueChangedEventArgs e)
+        {
+            mNode?.UpdateLabel();
+            MainWindow window = MainWindow.Instance;
+            if (null == window)
+            {
+                return;
+            }
+            if (null != mMacro)
+            {
+                window.commandListControl.updateItem(mMacro.macro);
+                window.ReportEditedMacros(mMacro);
+                window.ButtonImageControl.SetCurrent(mMacro.CustomizationSection, mMacro.macro, mMacro.macro.SmallImage, mMacro.macro.LargeImage);
+            }
+            // A hidden toolbar preview is left alone: rebuilding it selects its last item in the tree.
+            if (Visibility.Visible == window.toolbarPreviewExpander.Visibility)
+            {
+                window.toolbarPreviewControl.UpdatePreview();
+            }
+            if (Visibility.Visible == window.ribbonPanelPreviewExpander.Visibility)
+            {
+                window.ribbonPanelPreviewControl.UpdatePreview();
+            }
+        }
+
+        /// <summary>
+        /// The menu opens only on a property that can be reset.
+        /// </summary>
+        private void contextMenuOpening(object sender, CancelEventArgs e)
+        {
+            PropertyDescriptor property = mGrid.SelectedGridItem?.PropertyDescriptor;
+            e.Cancel = null == property || !property.CanResetValue(mGrid.SelectedObject);
+        }
+
+        private void resetClicked(object sender, EventArgs e)
+        {
+            mGrid.SelectedGridItem.PropertyDescriptor.ResetValue(mGrid.SelectedObject);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using Control = System.Windows.Controls.Control;
 using UserControl = System.Windows.Controls.UserControl;
@@ -60,6 +61,7 @@ namespace EvnoTec.ZaldeLix.Customization {
 
         public ToolbarPreviewControl () {
             InitializeComponent ();
+            toolBar.PreviewMouseLeftButtonDown += toolBarPreviewMouseLeftButtonDown;
             if (StaticResources.ToolBarButtonUseLargeImage) {
                 this.FontSize = 20;
             }
@@ -228,6 +230,20 @@ namespace EvnoTec.ZaldeLix.Customization {
             }
         }
 
+
+        /// <summary>
+        /// A click on a preview item selects it; this preview also selects the item in the tree,
+        /// unless it is the workspace pane's (inside NoDargToolbarPreview), which only highlights.
+        /// </summary>
+        private void toolBarPreviewMouseLeftButtonDown (object sender, MouseButtonEventArgs e) {
+            DependencyObject source = e.OriginalSource as DependencyObject;
+            while (source != null && !(source is IPreviewToolBarItem)) {
+                source = source is Visual ? VisualTreeHelper.GetParent (source) : LogicalTreeHelper.GetParent (source);
+            }
+            if (source != null) {
+                SelectToolBarItem ((Control)source, ((IPreviewToolBarItem)source).ToolbarItem, !(Parent is NoDargToolbarPreview));
+            }
+        }
 
         public void PreviewExit () {
             HidePreview();

@@ -1,6 +1,7 @@
 // Stand-in for the host: macro groups and macros (the commands of a customization file),
 // replacing the host's MacroGroup, MenuMacro and Macro classes.
 using System;
+using System.Collections.Specialized;
 using System.Windows.Media;
 
 namespace EvnoTec.ZaldeLix.Customization
@@ -53,6 +54,7 @@ namespace EvnoTec.ZaldeLix.Customization
         internal string mCommand;
         internal string mSmallImage;
         internal string mLargeImage;
+        internal StringCollection mTags = new StringCollection();
         [NonSerialized]
         private Macro mMacro;
         [NonSerialized]
@@ -131,6 +133,15 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             get { return mOwner.mLargeImage; }
             set { prepForUpdate(); mOwner.assign(ref mOwner.mLargeImage, value); }
+        }
+
+        /// <summary>
+        /// Words the macro can be found by.
+        /// </summary>
+        public StringCollection Tags
+        {
+            get { return mOwner.mTags; }
+            set { mOwner.assign(ref mOwner.mTags, value); }
         }
 
         public ImageSource SmallImageSource
