@@ -36,6 +36,7 @@ namespace EvnoTec.ZaldeLix.Customization
             cancelButton.Content = LocalResources.GetString("ID_DLG0003");
 
             ObjectTypes = objectTypes;
+            ObjectTypeTreeView.ItemsSource = EditObjectTypeCollectionTree.open(objectTypes).ObjectTypeList;
 
             // The window handle exists only after SourceInitialized, so the title-bar buttons
             // cannot be hidden from the constructor itself.
@@ -217,8 +218,8 @@ namespace EvnoTec.ZaldeLix.Customization
 
                                 if (pos != null)
                                 {
-                                    // This entry is never added to ObjectTypes in this method,
-                                    // unlike subtypes, which are added to SubtypeList above.
+                                    // The ObjectType constructor has already added this entry to
+                                    // ObjectTypes; subtypes are added to SubtypeList above.
                                     QuickPropertyUtil.ResetToGeneralSettings(pos, ObjectTypes);
 
                                     pos.state = 1;

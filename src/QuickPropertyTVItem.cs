@@ -1,5 +1,3 @@
-using System;
-
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
@@ -14,11 +12,16 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// The object types of the node.
+        /// The object types of the node: the rollover tooltip list of its file's menu group for a
+        /// RolloverTooltip node, the quick property list otherwise.
         /// </summary>
         internal ObjectTypeCollection ObjectTypes
         {
-            get { throw new NotImplementedException("Quick properties and rollover tooltips"); }
+            get
+            {
+                MenuGroup menuGroup = CUIFile?.MenuGroup;
+                return TreeViewItemType.RolloverTooltip == ItemType ? menuGroup?.RolloverTooltipObjectTypes : menuGroup?.QuickPropertiesObjectTypes;
+            }
         }
     }
 }

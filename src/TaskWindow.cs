@@ -1,27 +1,38 @@
-using System;
 using System.Windows;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
     /// A small question dialog with a "don't show again" check box; ShowDialog gives true for yes.
+    /// The no button and the close box give false.
     /// </summary>
-    internal class TaskWindow : Window
+    internal partial class TaskWindow : Window
     {
         /// <summary>
         /// checkState is the check box's first state.
         /// </summary>
         internal TaskWindow(int width, int height, bool checkState, bool showCheckBox)
         {
-            throw new NotImplementedException("Quick properties and rollover tooltips");
+            InitializeComponent();
+
+            Owner = MainWindow.Instance;
+            Width = width;
+            Height = height;
+            dontShowAgainCheckBox.IsChecked = checkState;
+            dontShowAgainCheckBox.Visibility = showCheckBox ? Visibility.Visible : Visibility.Collapsed;
         }
 
         /// <summary>
-        /// The dialog's five texts.
+        /// The dialog's five texts: the title, the message, the yes and the no choice, and the
+        /// "don't show again" check box.
         /// </summary>
         internal void setLocalResources(string text1, string text2, string text3, string text4, string text5)
         {
-            throw new NotImplementedException("Quick properties and rollover tooltips");
+            Title = text1;
+            messageTextBlock.Text = text2;
+            yesTextBlock.Text = text3;
+            noTextBlock.Text = text4;
+            dontShowAgainCheckBox.Content = text5;
         }
 
         /// <summary>
@@ -29,7 +40,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal bool CheckState
         {
-            get { throw new NotImplementedException("Quick properties and rollover tooltips"); }
+            get { return true == dontShowAgainCheckBox.IsChecked; }
+        }
+
+        private void yesButtonClicked(object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
         }
     }
 }
