@@ -1,12 +1,14 @@
 // Stand-in for the host program: it is given a main customization file (an empty one is created
 // when the path does not exist), shows the host's main window and runs one command of the
-// editor plug-in in the WPF application loop.
-//   ZaldeLixHost <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS]
+// editor plug-in in the WPF application loop. An entity class name after CUI (with '|' and a subtype
+// GUID for a subtype) stands for an entity the user picked to customize quick properties for.
+//   ZaldeLixHost <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS] [picked entity]
 using System;
 using System.IO;
 using System.Windows;
 using EvnoTec.ZaldeLix.ApplicationServices.Core;
 using EvnoTec.ZaldeLix.Customization;
+using EvnoTec.ZaldeLix.Internal.PropertyInspector;
 using EvnoTec.ZaldeLix.Windows.Data;
 
 namespace ZaldeLixHost
@@ -16,11 +18,15 @@ namespace ZaldeLixHost
         [STAThread]
         private static int Main(string[] args)
         {
-            string command = args.Length == 2 ? args[1].ToUpperInvariant() : "CUI";
-            if (args.Length < 1 || args.Length > 2 || Array.IndexOf(new[] { "CUI", "SHORTCUTS", "TOOLBARS", "WSSETTINGS" }, command) < 0)
+            string command = args.Length >= 2 ? args[1].ToUpperInvariant() : "CUI";
+            if (args.Length < 1 || args.Length > 3 || (args.Length == 3 && command != "CUI") || Array.IndexOf(new[] { "CUI", "SHORTCUTS", "TOOLBARS", "WSSETTINGS" }, command) < 0)
             {
-                Console.Error.WriteLine("usage: ZaldeLixHost <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS]");
+                Console.Error.WriteLine("usage: ZaldeLixHost <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS] [picked entity]");
                 return 2;
+            }
+            if (args.Length == 3)
+            {
+                ObjectPropertyManagerPropertyUtility.SetQuickPropertyEntity(args[2]);
             }
             string path = Path.GetFullPath(args[0]);
             CustomizationSection main = new CustomizationSection(path);
