@@ -87,14 +87,27 @@ namespace EvnoTec.ZaldeLix.Customization
             mSelectionChangedEnabled = enable;
         }
 
+        /// <summary>
+        /// The workspace node whose workspace is being customized; null when none is.
+        /// </summary>
+        internal WorkspaceTVItem CustomizedWorkspaceTVItem { get; private set; }
+
+        /// <summary>
+        /// The tree shows check boxes for what the workspace holds and hides the parts a workspace
+        /// cannot hold; the file selector is locked until the mode ends.
+        /// </summary>
         internal void EnterCustomizeWorkspaceMode(WorkspaceTVItem workspaceTVItem)
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            CustomizedWorkspaceTVItem = workspaceTVItem;
+            mFileSelector.IsEnabled = false;
+            (mTreeView.FirstItem as MainCUIFileTVItem)?.EnterCustomizeWorkspaceMode(workspaceTVItem.Workspace);
         }
 
         internal void ExitCustomizeWorkspaceMode()
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            (mTreeView.FirstItem as MainCUIFileTVItem)?.ExitCustomizeWorkspaceMode();
+            CustomizedWorkspaceTVItem = null;
+            mFileSelector.IsEnabled = true;
         }
 
         /// <summary>

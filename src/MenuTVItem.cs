@@ -180,7 +180,9 @@ namespace EvnoTec.ZaldeLix.Customization
             MultiSelectTreeView.TVItemOverMode overMode,
             MacroCloneAction macroCloneAction  )
         {
-            return commandListDrop(CUIFile, Tag as PopMenu, this, commandListItem, overMode == MultiSelectTreeView.TVItemOverMode.Middle ? getLastItem(this) : mouseOverTVItem, overMode, macroCloneAction);
+            // Over the middle of the menu the command goes to its end, over its top or bottom to its
+            // start; one that a submenu passes up goes beside that submenu.
+            return commandListDrop(CUIFile, Tag as PopMenu, this, commandListItem, overMode == MultiSelectTreeView.TVItemOverMode.Middle ? getLastItem(this) : mouseOverTVItem != this ? mouseOverTVItem : null, overMode, macroCloneAction);
         }
 
         internal static CUITVItem commandListDrop( 
@@ -197,12 +199,12 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 return null;
             }
-            MenuMacro menuMacro = cloneMenuMacro(custSection, commandListItem.MenuMacro);
+            MenuMacro menuMacro = cloneMenuMacro(custSection, commandListItem.MenuMacro, macroCloneAction);
             if (menuMacro == null)
             {
                 return null;
             }
-            CUITVItem item = getInsertionItem(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Middle);
+            CUITVItem item = getInsertionItem(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Top);
             // With no hover target, insertion goes before the first child.
             if (item == null && mouseOverTVItem == null)
             {
@@ -210,7 +212,7 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             // Dropping onto the middle of a node appends at the end; for example, with 3 children
             // the index is 3.
-            int index = item != null ? item.Index : overMode == MultiSelectTreeView.TVItemOverMode.Middle ? parentItem.Items.Count : 0;
+            int index = item != null ? item.Index : parentItem.Items.Count;
             PopMenuItem popMenuItem = new PopMenuItem(menuMacro, menuMacro.macro.Name, item != null ? item.Tag as PopMenuItemBase : null, popMenu, index);
             CUITVItem newItem = new MenuItemTVItem(popMenuItem, custSection);
             parentItem.Items.Insert(index, newItem);
@@ -233,7 +235,7 @@ namespace EvnoTec.ZaldeLix.Customization
             MenuTVItem menuItemModelSource = sourceItem as MenuTVItem;
 
             // Dropping onto this menu itself gives no insertion tag.
-            object tag = mouseOverTVItem != item ? getInsertionItemTag(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Middle) : null;
+            object tag = mouseOverTVItem != item ? getInsertionItemTag(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Top) : null;
             CustomizationSection source = sourceItem.CUIFile;
 
             CustomizationElement copy = null;

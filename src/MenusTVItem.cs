@@ -72,6 +72,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     newMenu.Aliases.Clear();
                     newMenu.Aliases.Add(CUIFile.MenuGroup.PopMenus.NextAlias(false));
                 }
+                returnItem = newMenu;
                 addToWorkspaces(returnItem);
             }
             else if (sourceMenuItemTVItem != null || sourceMenuItemSeparator != null)

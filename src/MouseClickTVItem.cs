@@ -44,7 +44,8 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal override CUITVItem OnCommandListDrop(CommandListItem commandListItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, MacroCloneAction macroCloneAction)
         {
-            return buttonCommandListDrop(CUIFile, ButtonGroup, this, commandListItem, mouseOverTVItem, overMode, macroCloneAction);
+            // A drop on the group itself, at any height, is one on its middle.
+            return buttonCommandListDrop(CUIFile, ButtonGroup, this, commandListItem, mouseOverTVItem, mouseOverTVItem == this ? MultiSelectTreeView.TVItemOverMode.Middle : overMode, macroCloneAction);
         }
 
         /// <summary>
@@ -58,7 +59,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
             // The macro is cloned into the target section before it is assigned. A null result
             // aborts the drop.
-            MenuMacro mm = CUITVItem.cloneMenuMacro(custSection, commandListItem.MenuMacro);
+            MenuMacro mm = CUITVItem.cloneMenuMacro(custSection, commandListItem.MenuMacro, macroCloneAction);
             if (mm == null)
                 return null;
 
@@ -158,7 +159,7 @@ namespace EvnoTec.ZaldeLix.Customization
             // The source tag must be a ButtonItem, because its macro reference is read directly.
             ButtonItem sourceBtnItem = sourceItem.Tag as ButtonItem;
             CustomizationSection sourceSection = sourceItem.CUIFile;
-            MenuMacro mm = CUITVItem.cloneMenuMacro(custSection, sourceBtnItem.MenuMacroReference);
+            MenuMacro mm = CUITVItem.cloneMenuMacro(custSection, sourceBtnItem.MenuMacroReference, mAction);
             if (mm == null)
                 return null;
 

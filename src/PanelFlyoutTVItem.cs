@@ -68,7 +68,7 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             // A drop over the top of the flyout at position 0 goes to the parent as a Bottom drop
             // instead of into the flyout.
-            if (Index == 0 && overMode == MultiSelectTreeView.TVItemOverMode.Top)
+            if (mouseOverTVItem == this && Index == 0 && overMode == MultiSelectTreeView.TVItemOverMode.Top)
             {
                 return parentHandleCommandListDrop(commandListItem, mouseOverTVItem, MultiSelectTreeView.TVItemOverMode.Bottom, macroCloneAction);
             }
@@ -78,7 +78,7 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
-        private CUITVItem commandListDrop(CustomizationSection custSection, ToolPanel toolPanel, CUITVItem parentItem, CommandListItem commandListItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, MacroCloneAction macroCloneAction)
+        internal static CUITVItem commandListDrop(CustomizationSection custSection, ToolPanel toolPanel, CUITVItem parentItem, CommandListItem commandListItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, MacroCloneAction macroCloneAction)
         {
             // The target is taken after the hovered node unless the pointer is over its top part.
             // With no hovered node, the flyout's first item is used.
@@ -90,7 +90,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (commandListItem.Source == CommandList.ToolBarControl)
                 return null;
 
-            MenuMacro mm = CUITVItem.cloneMenuMacro(custSection, commandListItem.MenuMacro);
+            MenuMacro mm = CUITVItem.cloneMenuMacro(custSection, commandListItem.MenuMacro, macroCloneAction);
             if (mm == null)
                 return null;
 

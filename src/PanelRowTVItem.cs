@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -45,11 +46,26 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Handler of the "new row" entry: inserts a new row next to this one.
+        /// Handler of the "new row" entry: inserts a new row, showing a new empty tool panel, next
+        /// to this one.
         /// </summary>
         internal void insertNewRow(object sender, EventArgs e)
         {
-            throw new NotImplementedException("Editing in the customize tree: context commands, copy and paste, drag and drop");
+            Panel panel = (Panel)Parent.Tag;
+            ToolPanel toolPanel = newToolPanel(CUIFile, "ID_MENU0011");
+            // The panel names this row by one of its tool panel's aliases.
+            int index = panel.Rows.IndexOf(((ToolPanel)Tag).Aliases.FirstOrDefault(panel.Rows.Contains));
+            panel.Rows.Insert(index + 1, toolPanel.Aliases[0]);
+            insertNewItem(Parent, this, new PanelRowTVItem(toolPanel, CUIFile)).afterNew(false, false);
+        }
+
+        /// <summary>
+        /// A command dropped on the row, or passed up by one of its items, goes into the row's
+        /// tool panel as into a flyout's.
+        /// </summary>
+        internal override CUITVItem OnCommandListDrop(CommandListItem commandListItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, MacroCloneAction macroCloneAction)
+        {
+            return PanelFlyoutTVItem.commandListDrop(CUIFile, (ToolPanel)Tag, this, commandListItem, mouseOverTVItem, overMode, macroCloneAction);
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
@@ -25,14 +23,23 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
+        /// <summary>
+        /// Each quick access toolbar gets its check box; this node has none.
+        /// </summary>
         internal void EnterCustomizeWorkspaceMode(Workspace workspace)
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            foreach (CUITVItem item in Items)
+            {
+                item.enterCustomizeWorkspace(workspace);
+            }
         }
 
         internal void ExitCustomizeWorkspaceMode()
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            foreach (CUITVItem item in Items)
+            {
+                item.exitCustomizeWorkspace();
+            }
         }
     }
 }

@@ -1,4 +1,4 @@
-using System;
+using System.Collections;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -7,6 +7,11 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     internal class RootRibbonTVItem : CUIContainerTVItem
     {
+        /// <summary>
+        /// The panels, taken out of view while a workspace is customized.
+        /// </summary>
+        private readonly ArrayList mHiddenItems = new ArrayList();
+
         internal RootRibbonTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
             : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
         {
@@ -32,14 +37,43 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
+        /// <summary>
+        /// Each tab gets its check box; the panels, which a workspace does not hold, are hidden.
+        /// This node has no check box.
+        /// </summary>
         internal void EnterCustomizeWorkspaceMode(Workspace workspace)
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            foreach (CUITVItem item in Items)
+            {
+                if (item is RibbonTabTVItem)
+                {
+                    item.enterCustomizeWorkspace(workspace);
+                }
+                else
+                {
+                    mHiddenItems.Add(item);
+                }
+            }
+            foreach (CUITVItem item in mHiddenItems)
+            {
+                Items.Remove(item);
+            }
         }
 
+        /// <summary>
+        /// The panels come back after the tabs, where initChildItems puts them.
+        /// </summary>
         internal void ExitCustomizeWorkspaceMode()
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            foreach (CUITVItem item in Items)
+            {
+                item.exitCustomizeWorkspace();
+            }
+            foreach (CUITVItem item in mHiddenItems)
+            {
+                Items.Add(item);
+            }
+            mHiddenItems.Clear();
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
@@ -25,14 +23,28 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
+        /// <summary>
+        /// Each toolbar gets its check box; this node's box follows them.
+        /// </summary>
         internal void EnterCustomizeWorkspaceMode(Workspace workspace)
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            int checkedCount = 0;
+            foreach (CUITVItem item in Items)
+            {
+                if (item.enterCustomizeWorkspace(workspace))
+                {
+                    checkedCount++;
+                }
+            }
+            changeParentCheckBoxState(this, checkedCount);
         }
 
         internal void ExitCustomizeWorkspaceMode()
         {
-            throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog");
+            foreach (CUITVItem item in Items)
+            {
+                item.exitCustomizeWorkspace();
+            }
         }
     }
 }

@@ -1,14 +1,12 @@
-using System;
-
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
     /// A toolbar entry of a workspace in the workspace tree.
     /// </summary>
-    internal class WSToolbarTVItem : CUIItemTVItem
+    internal class WSToolbarTVItem : WSElementTVItem
     {
-        internal WSToolbarTVItem(CustomizationSection custSection, object tag, TreeViewItemType type, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
-            : base(custSection, tag, type, iconType, labelOrResourceId, isResourceId)
+        internal WSToolbarTVItem(CustomizationSection custSection, CustomizationElement entry, CustomizationElement toolbar, TreeViewItemType type, TreeViewItemIconType iconType)
+            : base(custSection, entry, toolbar, type, iconType)
         {
         }
 
@@ -17,7 +15,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal WorkspaceToolbar WorkspaceToolbar
         {
-            get { throw new NotImplementedException("Workspaces: customize a workspace, the workspace pane, and the WSSETTINGS dialog"); }
+            get { return Tag as WorkspaceToolbar; }
         }
     }
 }

@@ -138,6 +138,7 @@ namespace EvnoTec.ZaldeLix.Customization
             TreeView.init(null, MultiSelectTreeView.TreeViewMode.Workspace, workspaceTVItem.Tag as Workspace);
             TreeView.OverrideItemForeground = true;
             TreeView.OverrideContextMenu = true;
+            TreeView.SelectedItemChanged += SelectedItemChangedWhenCustomizingWorkspace;
             updateToggleButton(true, workspaceTVItem.CUIFile);
         }
 
@@ -150,6 +151,7 @@ namespace EvnoTec.ZaldeLix.Customization
             updateToggleButton(false, null);
             TreeView.OverrideItemForeground = false;
             TreeView.OverrideContextMenu = false;
+            TreeView.SelectedItemChanged -= SelectedItemChangedWhenCustomizingWorkspace;
 
         }
 

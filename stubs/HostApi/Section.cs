@@ -277,17 +277,29 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void importMacro(MenuMacro macro)
         {
-            if (macro == null || getMenuMacro(macro.ElementID) != null)
+            if (macro != null && getMenuMacro(macro.ElementID) == null)
             {
-                return;
+                CloneMenuMacro(macro, false);
             }
+        }
+
+        /// <summary>
+        /// Adds a copy of a macro (of any file) to this file's first macro group, made when the file
+        /// has none: under the source's id, or with newId under an id of its own.
+        /// </summary>
+        public MenuMacro CloneMenuMacro(MenuMacro source, bool newId)
+        {
             if (mMenuGroup.MacroGroups.Count == 0)
             {
                 mMenuGroup.MacroGroups.Add(new MacroGroup { Name = mMenuGroup.Name });
             }
-            MenuMacro copy = macro.copy<MenuMacro>();
-            copy.mElementID = macro.ElementID;
+            MenuMacro copy = source.copy<MenuMacro>();
+            if (!newId)
+            {
+                copy.mElementID = source.ElementID;
+            }
             mMenuGroup.MacroGroups[0].MenuMacros.Add(copy);
+            return copy;
         }
 
         #endregion

@@ -1,6 +1,9 @@
-// Stand-in for the host: workspaces (which menus and toolbars of which menu group a workspace
-// shows), replacing the host's workspace classes.
+// Stand-in for the host: workspaces (which menus, toolbars, quick access toolbars and ribbon tabs
+// of which menu group a workspace shows, and the workspace menu), replacing the host's workspace
+// classes.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -26,6 +29,25 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             return -1;
         }
+
+        private List<int> mMenuSeparators = new List<int>();
+
+        /// <summary>
+        /// The rows of the workspace menu that are separators, in ascending order; the other rows
+        /// are the workspaces in collection order.
+        /// </summary>
+        public IList<int> MenuSeparators
+        {
+            get { return mMenuSeparators.AsReadOnly(); }
+            set
+            {
+                if (!mMenuSeparators.SequenceEqual(value))
+                {
+                    mMenuSeparators = new List<int>(value);
+                    OwnerElement.SetIsModified();
+                }
+            }
+        }
     }
 
     [Serializable]
@@ -38,10 +60,25 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             WorkspaceToolbars = new ModelCollection<WorkspaceToolbar>(this);
             WorkspacePopMenus = new ModelCollection<WorkspacePopMenu>(this);
+            WorkspaceQuickAccessToolbars = new ModelCollection<WorkspaceQuickAccessToolbar>(this);
+            WorkspaceRibbonTabs = new ModelCollection<WorkspaceRibbonTab>(this);
         }
 
         public ModelCollection<WorkspaceToolbar> WorkspaceToolbars { get; }
         public ModelCollection<WorkspacePopMenu> WorkspacePopMenus { get; }
+        public ModelCollection<WorkspaceQuickAccessToolbar> WorkspaceQuickAccessToolbars { get; }
+        public ModelCollection<WorkspaceRibbonTab> WorkspaceRibbonTabs { get; }
+
+        private bool mHidden;
+
+        /// <summary>
+        /// True when the workspace menu lists the workspace.
+        /// </summary>
+        public bool Display
+        {
+            get { return !mHidden; }
+            set { assign(ref mHidden, !value); }
+        }
 
         public void FireModifiedEvent()
         {
@@ -114,6 +151,50 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             get { return mDisplay; }
             set { assign(ref mDisplay, value); }
+        }
+    }
+
+    /// <summary>
+    /// A quick access toolbar of a menu group that a workspace shows.
+    /// </summary>
+    [Serializable]
+    public class WorkspaceQuickAccessToolbar : CustomizationElement
+    {
+        private string mQuickAccessToolbarId;
+        private string mMenuGroup;
+
+        public string QuickAccessToolbarId
+        {
+            get { return mQuickAccessToolbarId; }
+            set { assign(ref mQuickAccessToolbarId, value); }
+        }
+
+        public string MenuGroup
+        {
+            get { return mMenuGroup; }
+            set { assign(ref mMenuGroup, value); }
+        }
+    }
+
+    /// <summary>
+    /// A ribbon tab of a menu group that a workspace shows.
+    /// </summary>
+    [Serializable]
+    public class WorkspaceRibbonTab : CustomizationElement
+    {
+        private string mRibbonTabId;
+        private string mMenuGroup;
+
+        public string RibbonTabId
+        {
+            get { return mRibbonTabId; }
+            set { assign(ref mRibbonTabId, value); }
+        }
+
+        public string MenuGroup
+        {
+            get { return mMenuGroup; }
+            set { assign(ref mMenuGroup, value); }
         }
     }
 }
