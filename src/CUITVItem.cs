@@ -282,11 +282,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// Makes the workspace being customized hold the node's element (check) or no longer hold
         /// it; for a node whose box stands for its children (Menus, Toolbars) each child with a
         /// box does so. The boxes of the node, those children and the parent follow, and the
-        /// workspace pane is built again with the added elements selected.
+        /// workspace pane, whose root is the workspace being customized, is built again with the
+        /// added elements selected.
         /// </summary>
         internal void setWorkspaceChecked(bool check)
         {
-            WorkspaceTVItem workspaceTVItem = MainWindow.Instance?.customizeTreeViewControl?.CustomizedWorkspaceTVItem;
+            WorkspaceTVItem workspaceTVItem = MainWindow.Instance?.workspaceTreeViewControl?.TreeView.FirstItem as WorkspaceTVItem;
             if (workspaceTVItem == null)
             {
                 return;
@@ -619,8 +620,7 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Removes the node's element from the model and, when that succeeded, the node. A node no
-        /// longer in the tree (its parent went first) is left alone.
+        /// Removes the node's element from the model and, when that succeeded, the node.
         /// </summary>
         internal void doRemove()
         {

@@ -200,39 +200,6 @@ namespace EvnoTec.ZaldeLix.Customization
             raise(new CommandListEventArgs(action, (commandListView.SelectedItem as CommandListItem)?.UidPair));
         }
 
-        private void delete()
-        {
-            if (SelectionEditable && MainWindow.ConfirmDelete(commandListView.SelectedItems.Count > 1))
-            {
-                raise(new CommandListEventArgs(EventAction.Delete, commandListView.SelectedUids));
-            }
-        }
-
-        /// <summary>
-        /// Makes the name of the single selected row editable; Enter or leaving it renames,
-        /// Escape cancels.
-        /// </summary>
-        private void rename()
-        {
-            CommandListItem item = commandListView.SelectedItem as CommandListItem;
-            if (!SelectionEditable || commandListView.SelectedItems.Count != 1)
-            {
-                return;
-            }
-            DependencyObject container = commandListView.ItemContainerGenerator.ContainerFromItem(item);
-            TextBox textBox = container == null ? null : findTextBox(container);
-            if (textBox == null)
-            {
-                return;
-            }
-            mRenamedItem = item;
-            textBox.IsReadOnly = false;
-            textBox.IsHitTestVisible = true;
-            textBox.Focusable = true;
-            // Deferred, so that the closing context menu does not take the focus back.
-            Dispatcher.BeginInvoke(new Action(() => { textBox.Focus(); textBox.SelectAll(); }), DispatcherPriority.Background);
-        }
-
         private void endRename(TextBox textBox, bool commit)
         {
             CommandListItem item = mRenamedItem;
@@ -290,23 +257,6 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
-        private void commandListViewKeyDown(object sender, KeyEventArgs e)
-        {
-            // Keys typed into the name being renamed are not list commands.
-            if (e.OriginalSource is TextBox)
-            {
-                return;
-            }
-            if (e.Key == Key.Delete)
-            {
-                delete();
-            }
-            else if (e.Key == Key.F2)
-            {
-                rename();
-            }
-        }
-
         private void commandListViewPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             mDragStart = e.GetPosition(commandListView);
@@ -348,14 +298,30 @@ namespace EvnoTec.ZaldeLix.Customization
             raise(new CommandListEventArgs(EventAction.New));
         }
 
+        /// <summary>
+        /// Makes the name of the single selected row editable; Enter or leaving it renames,
+        /// Escape cancels.
+        /// </summary>
         private void renameMenuItemClick(object sender, RoutedEventArgs e)
         {
-            rename();
+            CommandListItem item = (CommandListItem)commandListView.SelectedItem;
+            DependencyObject container = commandListView.ItemContainerGenerator.ContainerFromItem(item);
+            TextBox textBox = container == null ? null : findTextBox(container);
+            if (textBox == null)
+            {
+                return;
+            }
+            mRenamedItem = item;
+            textBox.IsReadOnly = false;
+            textBox.IsHitTestVisible = true;
+            textBox.Focusable = true;
+            // Deferred, so that the closing context menu does not take the focus back.
+            Dispatcher.BeginInvoke(new Action(() => { textBox.Focus(); textBox.SelectAll(); }), DispatcherPriority.Background);
         }
 
         private void deleteMenuItemClick(object sender, RoutedEventArgs e)
         {
-            delete();
+            raise(new CommandListEventArgs(EventAction.Delete, commandListView.SelectedUids));
         }
 
         /// <summary>

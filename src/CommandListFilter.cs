@@ -47,10 +47,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
         /// <summary>
         /// Decodes a combo box index. Index 0 (or -1, nothing selected) is "All commands"; the
-        /// indexes below fixedItems after it hold the legacy entry, which lists the controls as
+        /// other indexes below fixedItems hold the legacy entry, which lists the controls as
         /// well; the next commandTypeCount indexes are the command types, in the order they were
-        /// added; any index after those is an entry placed behind the command types, treated as
-        /// the legacy entry, which SetToLegacy selects as the last item.
+        /// added.
         /// </summary>
         public CommandListFilter(int selectedIndex, int fixedItems, int commandTypeCount)
         {
@@ -99,10 +98,6 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public static CommandType verticalCommandGroup(int commandTypeIndex)
         {
-            if (commandTypeIndex < 0 || commandTypeIndex >= 64)
-            {
-                throw new ArgumentOutOfRangeException(nameof(commandTypeIndex));
-            }
             return (CommandType)(1UL << commandTypeIndex);
         }
     }

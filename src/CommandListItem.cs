@@ -5,15 +5,12 @@ namespace EvnoTec.ZaldeLix.Customization
     /// </summary>
     public class CommandListItem : IListItem
     {
-        private CustomizationSection mCustSection;
-
         /// <summary>
         /// A control row: the section is a DummyCustomizationSection, the name the control's id. The
         /// display name may be null, in which case the row shows the name.
         /// </summary>
         public CommandListItem(CustomizationSection custSection, string name, CommandListFilter filter, string displayName)
         {
-            mCustSection = custSection;
             Filter = filter;
             CommandName = displayName ?? name;
             UidPair = new UidPair(custSection, name, filter.Element == CommandListFilter.ControlElement.ToolBarControl ?
@@ -25,7 +22,6 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal CommandListItem(CustomizationSection custSection, MenuMacro menuMacro, CommandListFilter filter)
         {
-            mCustSection = custSection;
             Filter = filter;
             MenuMacro = menuMacro;
             CommandName = menuMacro.macro.Name;
@@ -52,7 +48,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public string Source
         {
-            get { return mCustSection?.MenuGroupName; }
+            get { return UidPair.CustSection?.MenuGroupName; }
         }
 
         /// <summary>

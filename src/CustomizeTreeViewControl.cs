@@ -88,17 +88,13 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// The workspace node whose workspace is being customized; null when none is.
-        /// </summary>
-        internal WorkspaceTVItem CustomizedWorkspaceTVItem { get; private set; }
-
-        /// <summary>
         /// The tree shows check boxes for what the workspace holds and hides the parts a workspace
-        /// cannot hold; the file selector is locked until the mode ends.
+        /// cannot hold. The file selector is locked until the mode ends, since only the tree that
+        /// entered the mode can leave it (a rebuilt tree's Menus node holds a placeholder, which
+        /// MenusTVItem.ExitCustomizeWorkspaceMode cannot take).
         /// </summary>
         internal void EnterCustomizeWorkspaceMode(WorkspaceTVItem workspaceTVItem)
         {
-            CustomizedWorkspaceTVItem = workspaceTVItem;
             mFileSelector.IsEnabled = false;
             (mTreeView.FirstItem as MainCUIFileTVItem)?.EnterCustomizeWorkspaceMode(workspaceTVItem.Workspace);
         }
@@ -106,7 +102,6 @@ namespace EvnoTec.ZaldeLix.Customization
         internal void ExitCustomizeWorkspaceMode()
         {
             (mTreeView.FirstItem as MainCUIFileTVItem)?.ExitCustomizeWorkspaceMode();
-            CustomizedWorkspaceTVItem = null;
             mFileSelector.IsEnabled = true;
         }
 

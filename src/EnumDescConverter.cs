@@ -6,8 +6,8 @@ using System.Reflection;
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
-    /// Converts enum values to and from the localized text of their [Description] resource id. A
-    /// value without a description converts as its name.
+    /// Converts enum values to the localized text of their [Description] resource id. A value
+    /// without a description converts as its name.
     /// </summary>
     internal class EnumDescConverter : EnumConverter
     {
@@ -27,23 +27,6 @@ namespace EvnoTec.ZaldeLix.Customization
                 }
             }
             return base.ConvertTo(context, culture, value, destinationType);
-        }
-
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
-        {
-            string text = value as string;
-            if (text != null)
-            {
-                foreach (FieldInfo field in EnumType.GetFields(BindingFlags.Public | BindingFlags.Static))
-                {
-                    string resourceId = getDescription(field.Name);
-                    if (resourceId != null && LocalResources.GetString(resourceId) == text)
-                    {
-                        return field.GetValue(null);
-                    }
-                }
-            }
-            return base.ConvertFrom(context, culture, value);
         }
 
         /// <summary>

@@ -164,7 +164,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (!commandsOnly && treeView != null)
             {
                 treeView.LoadItems();
-                matches.AddRange(treeItems(treeView.Items).Where(n => holds(n.Header as string)));
+                matches.AddRange(MultiSelectTreeView.allItems(treeView.Items).Where(n => holds(n.Header as string)));
             }
 
             mFound = matches.Count == 0 ? null : matches[(matches.IndexOf(mFound) + 1) % matches.Count];
@@ -174,18 +174,6 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             (mFound as CUITVItem)?.BringIntoView(true);
             labelResult.Content = string.Format(LocalResources.GetString("IDS_FoundCount"), matches.Count);
-        }
-
-        private static IEnumerable<CUITVItem> treeItems(ItemCollection items)
-        {
-            foreach (CUITVItem node in items.OfType<CUITVItem>())
-            {
-                yield return node;
-                foreach (CUITVItem child in treeItems(node.Items))
-                {
-                    yield return child;
-                }
-            }
         }
 
         /// <summary>

@@ -53,9 +53,10 @@ namespace EvnoTec.ZaldeLix.Customization
                     return "IDS_InfoPartialFiles";
                 case PartialCUIFileTVItem _:
                     return "IDS_InfoPartialFile";
+                case PanelSetTVItem _:
+                    return "IDS_InfoPanels";
             }
-            // The dashboard panel set node is known by its model object.
-            return node?.Tag is PanelSet ? "IDS_InfoPanels" : null;
+            return null;
         }
     }
 }

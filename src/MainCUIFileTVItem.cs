@@ -151,9 +151,12 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             if (CustomizationSection != null)
             {
+                string oldMenuGroup = CUIFile.MenuGroupName;
                 // Renaming the group marks the general items as modified so the new name is saved.
                 CustomizationSection.MenuGroup.Name = name;
                 CUIFile.MenuGroup.SetModifiedItems(MenuGroup.ItemsCollection.General);
+                // As after a restore, the command type filter follows the group name.
+                MainWindow.Instance.commandListControl.commandTypeComoBox?.modifyCommandType(oldMenuGroup, name);
             }
         }
 

@@ -2079,7 +2079,9 @@ namespace EvnoTec.ZaldeLix.Customization
                     {
                         string msg = LocalResources.GetString("IDS_SelectNewFileNameOrLocation");
                         ShowAlert(msg);
-                        SaveDocumentAs(document);
+                        // A file saved nowhere keeps the dialog open, so its changes are not lost.
+                        if (!SaveDocumentAs(document))
+                            returnToDialog = true;
                     }
                 }
             }

@@ -161,7 +161,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// The nodes under items, each before its children; a node's children are listed when the
         /// node is reached, so nodes built on the way are listed too.
         /// </summary>
-        private static IEnumerable<CUITVItem> allItems(ICollection items)
+        internal static IEnumerable<CUITVItem> allItems(ICollection items)
         {
             foreach (CUITVItem item in new ArrayList(items))
             {

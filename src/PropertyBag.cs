@@ -146,7 +146,7 @@ namespace EvnoTec.ZaldeLix.Customization
             add("ID_CUI3465", ImagesCategory, typeof(string), (s, e) => macro.LargeImage, (s, e) => macro.LargeImage = (string)e.Value, reset: reset);
         }
 
-        private PropertySpec add(string nameId, string categoryId, Type type, GetValueHandler get, SetValueHandler set = null, ResetValueHandler reset = null, Func<object, object> edit = null)
+        private void add(string nameId, string categoryId, Type type, GetValueHandler get, SetValueHandler set = null, ResetValueHandler reset = null, Func<object, object> edit = null)
         {
             PropertySpec spec = new PropertySpec(LocalResources.GetString(nameId), LocalResources.GetString(categoryId), type, get);
             if (mEditable)
@@ -156,7 +156,6 @@ namespace EvnoTec.ZaldeLix.Customization
                 spec.Edit = edit;
             }
             Properties.Add(spec);
-            return spec;
         }
 
         /// <summary>

@@ -26,11 +26,6 @@ namespace EvnoTec.ZaldeLix.Customization
         private CUITVItem mNode;
 
         /// <summary>
-        /// The macro the shown element is or runs; null when there is none.
-        /// </summary>
-        private MenuMacro mMacro;
-
-        /// <summary>
         /// Raised for the pane's actions, for example ResetDefaults with the macro's uid.
         /// </summary>
         public event PropertyEventHandler EventHandler;
@@ -52,8 +47,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void SetProperties(CustomizationElement element, CUITVItem node)
         {
-            PropertyBag bag = PropertyBag.ForElement(element, resetMacro);
-            show(bag, element, node, bag.Macro);
+            show(PropertyBag.ForElement(element, resetMacro), element, node);
         }
 
         /// <summary>
@@ -61,12 +55,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal void SetCustomizationSectionProperties(CustomizationSection custSection, CUITVItem node)
         {
-            show(PropertyBag.ForSection(custSection), custSection, node, null);
+            show(PropertyBag.ForSection(custSection), custSection, node);
         }
 
         internal void Clear()
         {
-            show(null, null, null, null);
+            show(null, null, null);
         }
 
         /// <summary>
@@ -98,11 +92,10 @@ namespace EvnoTec.ZaldeLix.Customization
             Refresh();
         }
 
-        private void show(PropertyBag bag, ElementBase shown, CUITVItem node, MenuMacro macro)
+        private void show(PropertyBag bag, ElementBase shown, CUITVItem node)
         {
             mShown = shown;
             mNode = node;
-            mMacro = macro;
             mGrid.SelectedObject = bag;
         }
 
@@ -123,11 +116,12 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 return;
             }
-            if (null != mMacro)
+            MenuMacro menuMacro = (mGrid.SelectedObject as PropertyBag)?.Macro;
+            if (null != menuMacro)
             {
-                window.commandListControl.updateItem(mMacro.macro);
-                window.ReportEditedMacros(mMacro);
-                window.ButtonImageControl.SetCurrent(mMacro.CustomizationSection, mMacro.macro, mMacro.macro.SmallImage, mMacro.macro.LargeImage);
+                window.commandListControl.updateItem(menuMacro.macro);
+                window.ReportEditedMacros(menuMacro);
+                window.ButtonImageControl.SetCurrent(menuMacro.CustomizationSection, menuMacro.macro, menuMacro.macro.SmallImage, menuMacro.macro.LargeImage);
             }
             // A hidden toolbar preview is left alone: rebuilding it selects its last item in the tree.
             if (Visibility.Visible == window.toolbarPreviewExpander.Visibility)

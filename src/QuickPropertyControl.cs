@@ -76,20 +76,22 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Marks the types of the collection that other files override: a file loaded before it
-        /// (the main file before the partial files) that holds the class overrides the type, and
-        /// one that holds the class with a subtype of the same GUID overrides that subtype.
+        /// Marks the types of the collection that other files override: a file loaded after it
+        /// (a partial file after the main file) that holds the class overrides the type, and one
+        /// that holds the class with a subtype of the same GUID overrides that subtype. So the
+        /// search for a picked entity's type (MainWindow) passes over an overridden entry to the
+        /// later file's.
         /// </summary>
         internal void updateObjectTypeCollectionTreeForOverrides(ObjectTypeCollection objectTypes)
         {
-            List<ObjectTypeCollection> earlierLists = mAllObjectTypes.Take(mAllObjectTypes.IndexOf(objectTypes)).ToList();
+            List<ObjectTypeCollection> laterLists = mAllObjectTypes.SkipWhile(l => l != objectTypes).Skip(1).ToList();
             foreach (ObjectType objectType in objectTypes)
             {
-                List<ObjectType> earlierTypes = earlierLists.Select(l => l.FindWithName(objectType.ClassName)).Where(t => null != t).ToList();
-                objectType.isOverridden = earlierTypes.Count > 0;
+                List<ObjectType> laterTypes = laterLists.Select(l => l.FindWithName(objectType.ClassName)).Where(t => null != t).ToList();
+                objectType.isOverridden = laterTypes.Count > 0;
                 foreach (ObjectSubtype objectSubtype in objectType.SubtypeList)
                 {
-                    objectSubtype.isOverridden = earlierTypes.Any(t => t.SubtypeList.Any(s => s.GUID == objectSubtype.GUID));
+                    objectSubtype.isOverridden = laterTypes.Any(t => t.SubtypeList.Any(s => s.GUID == objectSubtype.GUID));
                 }
             }
         }

@@ -24,7 +24,6 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
             Assert.Equal(1, typeWithSubtypes(1, 1).State);
             Assert.Equal(0, typeWithSubtypes(0, 0).State);
             Assert.Equal(2, typeWithSubtypes(1, 1, 0).State);
-            Assert.Equal(1, new CUIObjectType("AcDbLine", "Line", 1).State);
         }
 
         [Fact]

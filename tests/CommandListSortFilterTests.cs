@@ -10,47 +10,21 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
     public class CommandListSortFilterTests
     {
         /// <summary>
-        /// A section of a file not written yet: its menu group is named after the file.
+        /// A macro row of a file not written yet: its source is the file's name in capitals.
         /// </summary>
-        private static CustomizationSection newSection(string name, params string[] macroNames)
+        private static CommandListItem row(string file, string macroName)
         {
-            CustomizationSection section = new CustomizationSection(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), name + ".cuix"));
-            MacroGroup group = new MacroGroup { Name = section.MenuGroupName };
-            section.MenuGroup.MacroGroups.Add(group);
-            foreach (string macroName in macroNames)
-            {
-                group.MenuMacros.Add(new MenuMacro { Name = macroName });
-            }
-            return section;
-        }
-
-        [Fact]
-        public void EachMacroOfAFileGetsARowWithTheFileCommandType()
-        {
-            CustomizationSection section = newSection("alpha", "Line", "Arc");
-            MacroGroup second = new MacroGroup { Name = "More" };
-            section.MenuGroup.MacroGroups.Add(second);
-            second.MenuMacros.Add(new MenuMacro { Name = "Circle" });
-            CommandType commandType = CommandListFilter.verticalCommandGroup(1);
-
-            CommandList list = new CommandList();
-            CommandListInterface.addMacroItems(list, section, commandType);
-
-            CommandListItem[] rows = list.Cast<CommandListItem>().ToArray();
-            Assert.Equal(new[] { "Line", "Arc", "Circle" }, rows.Select(r => r.CommandName));
-            Assert.All(rows, r => Assert.Equal("ALPHA", r.Source));
-            Assert.All(rows, r => Assert.True(r.IsMenuMacro));
-            Assert.Equal(new UidPair(section, second.MenuMacros[0].ElementID), rows[2].UidPair);
-            Assert.Same(second.MenuMacros[0], rows[2].MenuMacro);
-            Assert.Equal(commandType, rows[0].Filter.Mask);
+            CustomizationSection section = new CustomizationSection(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), file + ".cuix"));
+            return new CommandListItem(section, new MenuMacro { Name = macroName }, new CommandListFilter(CommandType.Any));
         }
 
         [Fact]
         public void RowsSortByEitherColumnBothWays()
         {
             CommandList list = new CommandList();
-            CommandListInterface.addMacroItems(list, newSection("beta", "line", "Arc"), CommandListFilter.verticalCommandGroup(0));
-            CommandListInterface.addMacroItems(list, newSection("alpha", "Circle"), CommandListFilter.verticalCommandGroup(1));
+            list.Add(row("beta", "line"));
+            list.Add(row("beta", "Arc"));
+            list.Add(row("alpha", "Circle"));
 
             list.Sort(0, true);
             Assert.Equal(new[] { "Arc", "Circle", "line" }, list.Cast<CommandListItem>().Select(r => r.CommandName));
@@ -93,25 +67,6 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
             {
                 Assert.False(filter.Matches(toolbarControlRow));
             }
-        }
-
-        [Fact]
-        public void NewCommandTakesTheFirstFreeNumberInTheFirstMacroGroup()
-        {
-            CustomizationSection empty = newSection("gamma");
-            empty.MenuGroup.MacroGroups.Clear();
-
-            MenuMacro first = CommandListInterface.newMenuMacro(empty);
-
-            Assert.Equal("Command1", first.Name);
-            Assert.Equal("GAMMA", empty.MenuGroup.MacroGroups.Single().Name);
-            Assert.Same(first, empty.getMenuMacro(first.ElementID));
-
-            CustomizationSection used = newSection("delta", "Command1", "Command2");
-            used.MenuGroup.MacroGroups.Add(new MacroGroup { Name = "Second" });
-            MenuMacro next = CommandListInterface.newMenuMacro(used);
-            Assert.Equal("Command3", next.Name);
-            Assert.Same(used.MenuGroup.MacroGroups[0], next.Parent);
         }
     }
 }

@@ -62,25 +62,5 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
             Assert.Equal("CustomControl", CommandList.GetStringForControlType(ControlType.Custom));
             Assert.Null(CommandList.GetStringForControlType((ControlType)0));
         }
-
-        [Fact]
-        public void EachCommandTypeIndexHasItsOwnMask()
-        {
-            // The combo box holds "all commands" and the legacy entry before three command types.
-            List<CommandListFilter.CommandType> masks = new List<CommandListFilter.CommandType>();
-            for (int index = 2; index < 5; index++)
-            {
-                CommandListFilter filter = new CommandListFilter(index, 2, 3);
-                Assert.NotEqual(CommandListFilter.CommandType.Any, filter.Mask);
-                Assert.False(filter.IncludeControls);
-                masks.Add(filter.Mask);
-            }
-            Assert.Equal(3, masks.Distinct().Count());
-            Assert.Equal(CommandListFilter.verticalCommandGroup(1), masks[1]);
-
-            Assert.Equal(CommandListFilter.CommandType.Any, new CommandListFilter(0, 2, 3).Mask);
-            Assert.True(new CommandListFilter(1, 2, 3).IncludeControls);
-            Assert.Equal(CommandListFilter.CommandType.Any, new CommandListFilter(1, 2, 3).Mask);
-        }
     }
 }

@@ -53,6 +53,24 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
         }
 
         [Fact]
+        public void AnAddedPartialFileIsListedInTheMainFileAndOpened()
+        {
+            string partialPath = Path.Combine(mFolder, "added.cuix");
+            new CustomizationSection(partialPath).Save();
+            Document.OpenMainFile(createMainFile());
+            Document opened = null;
+            EventHandler handler = (sender, e) => opened = (Document)sender;
+            Document.DocumentOpened += handler;
+            Document added = Document.AddPartialDocument(partialPath);
+            Document.DocumentOpened -= handler;
+
+            Assert.Same(added, opened);
+            Assert.Same(added, Document.GetPartialDocument(partialPath));
+            Assert.Same(Document.MainCuiFile, added.CUIFile.ParentCUI);
+            Assert.True(Document.MainCuiDoc.IsModified);
+        }
+
+        [Fact]
         public void AnEditIsSavedAndShownAfterReopening()
         {
             string mainPath = createMainFile();

@@ -197,8 +197,7 @@ namespace EvnoTec.ZaldeLix.Windows.Data
         /// </summary>
         internal IEnumerable<CustomizationSection> loadedSections()
         {
-            CustomizationSection main = LoadedCustomization;
-            return main == null ? Enumerable.Empty<CustomizationSection>() : new[] { main }.Concat(main.getPartialCUIs().Cast<CustomizationSection>());
+            return LoadedCustomization?.loadedFiles() ?? Enumerable.Empty<CustomizationSection>();
         }
 
         public void SetWSCurrent(string name)

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Runtime.Serialization;
 
 namespace EvnoTec.ZaldeLix.Customization
@@ -49,15 +50,17 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Assigns a property value; a change marks the section modified.
+        /// Assigns a property value; a change marks the section modified. True on a change.
         /// </summary>
-        internal void assign<T>(ref T field, T value)
+        internal bool assign<T>(ref T field, T value)
         {
-            if (!EqualityComparer<T>.Default.Equals(field, value))
+            if (EqualityComparer<T>.Default.Equals(field, value))
             {
-                field = value;
-                SetIsModified();
+                return false;
             }
+            field = value;
+            SetIsModified();
+            return true;
         }
 
         /// <summary>
@@ -230,11 +233,28 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal string mMacroID;
         private string mName;
+        private string mSmallImage;
+        private string mLargeImage;
 
         public virtual string Name
         {
             get { return mName; }
             set { assign(ref mName, value); }
+        }
+
+        /// <summary>
+        /// Image names, looked up among the images packaged in the file.
+        /// </summary>
+        public string SmallImage
+        {
+            get { return mSmallImage; }
+            set { assign(ref mSmallImage, value); }
+        }
+
+        public string LargeImage
+        {
+            get { return mLargeImage; }
+            set { assign(ref mLargeImage, value); }
         }
 
         internal MenuMacro ReferencedMacro
@@ -253,6 +273,18 @@ namespace EvnoTec.ZaldeLix.Customization
                 section.importMacro(from.getMenuMacro(mMacroID));
             }
         }
+
+        /// <summary>
+        /// Sets the keys of a shortcut (this is an IShortcut); a change is told to the section's
+        /// listeners.
+        /// </summary>
+        internal void assignKeys(ref string keys, string value)
+        {
+            if (assign(ref keys, value))
+            {
+                CustomizationSection?.raiseShortcutKeyChanged((IShortcut)this, ShortcutKeyChangeAction.CommandOrQuantityChange);
+            }
+        }
     }
 
     /// <summary>
@@ -266,14 +298,10 @@ namespace EvnoTec.ZaldeLix.Customization
             get { return mMacroID; }
             set
             {
-                if (mMacroID != value)
+                // A shortcut key goes by its macro's name, so another macro renames it.
+                if (assign(ref mMacroID, value) && this is MenuAccelerator)
                 {
-                    assign(ref mMacroID, value);
-                    // A shortcut key goes by its macro's name, so another macro renames it.
-                    if (this is MenuAccelerator)
-                    {
-                        CustomizationSection?.raiseShortcutKeyChanged((MenuAccelerator)this, ShortcutKeyChangeAction.KeyboardShortcutNameChange);
-                    }
+                    CustomizationSection?.raiseShortcutKeyChanged((MenuAccelerator)this, ShortcutKeyChangeAction.KeyboardShortcutNameChange);
                 }
             }
         }
@@ -310,12 +338,19 @@ namespace EvnoTec.ZaldeLix.Customization
 
     /// <summary>
     /// What a container clone does when the target already holds one of the same name: Rename
-    /// gives the copy a free name, Replace puts the copy in place of the existing one.
+    /// gives the copy a free name.
     /// </summary>
     public enum ContainerCloneAction
     {
-        Rename,
-        Replace
+        Rename
+    }
+
+    /// <summary>
+    /// An element that names a menu group by its name.
+    /// </summary>
+    internal interface IMenuGroupReference
+    {
+        string MenuGroup { get; set; }
     }
 
     /// <summary>
@@ -359,10 +394,25 @@ namespace EvnoTec.ZaldeLix.Customization
             return mSection;
         }
 
+        /// <summary>
+        /// The group's name; a rename carries to the references of the loaded files that name the
+        /// old one.
+        /// </summary>
         public string Name
         {
             get { return mName; }
-            set { assign(ref mName, value); }
+            set
+            {
+                string old = mName;
+                if (assign(ref mName, value))
+                {
+                    IEnumerable<IMenuGroupReference> references = mSection.loadedFiles().SelectMany(s => s.MenuGroup.descendants()).OfType<IMenuGroupReference>();
+                    foreach (IMenuGroupReference reference in references.Where(r => r.MenuGroup == old).ToList())
+                    {
+                        reference.MenuGroup = value;
+                    }
+                }
+            }
         }
 
         public MacroGroupCollection MacroGroups { get; }

@@ -52,8 +52,6 @@ namespace EvnoTec.ZaldeLix.Customization
     public class MenuMacro : CustomizationElement
     {
         internal string mCommand;
-        internal string mSmallImage;
-        internal string mLargeImage;
         internal StringCollection mTags = new StringCollection();
         [NonSerialized]
         private Macro mMacro;
@@ -120,19 +118,16 @@ namespace EvnoTec.ZaldeLix.Customization
             set { prepForUpdate(); mOwner.assign(ref mOwner.mCommand, value); }
         }
 
-        /// <summary>
-        /// Image names, looked up among the images packaged in the file.
-        /// </summary>
         public string SmallImage
         {
-            get { return mOwner.mSmallImage; }
-            set { prepForUpdate(); mOwner.assign(ref mOwner.mSmallImage, value); }
+            get { return mOwner.SmallImage; }
+            set { prepForUpdate(); mOwner.SmallImage = value; }
         }
 
         public string LargeImage
         {
-            get { return mOwner.mLargeImage; }
-            set { prepForUpdate(); mOwner.assign(ref mOwner.mLargeImage, value); }
+            get { return mOwner.LargeImage; }
+            set { prepForUpdate(); mOwner.LargeImage = value; }
         }
 
         /// <summary>

@@ -14,25 +14,15 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Adds a copy of source (of any file) before target, or at the end. The macros and
-        /// submenus it uses come along into this file.
+        /// Adds a copy of source (of any file) before target, or at the end; a name or menu alias
+        /// the file has already is renamed. The macros and submenus it uses come along.
         /// </summary>
         public PopMenu Clone(PopMenu source, PopMenu target, ref ContainerCloneAction action)
         {
             CustomizationSection section = OwnerElement.CustomizationSection;
             source.importInto(section);
             PopMenu copy = source.copy<PopMenu>();
-            PopMenu existing = this.FirstOrDefault(m => m.Name == copy.Name);
-            if (existing != null && action == ContainerCloneAction.Replace)
-            {
-                insertBefore(copy, existing);
-                Remove(existing);
-                return copy;
-            }
-            if (existing != null)
-            {
-                copy.Name = nextName(copy.Name);
-            }
+            copy.Name = nextName(copy.Name);
             if (copy.PopAlias != null && this.Any(m => m.Aliases.Contains(copy.PopAlias)))
             {
                 copy.Aliases.Remove(copy.PopAlias);
@@ -42,8 +32,8 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// A menu alias no menu of the file has: POP and the next number; qualified puts the menu
-        /// group name and a dot before it.
+        /// A menu alias no menu of the file has: POP and the next number (the editor asks for it
+        /// unqualified, without the menu group name).
         /// </summary>
         public string NextAlias(bool qualified)
         {
@@ -59,8 +49,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     }
                 }
             }
-            string next = "POP" + (last + 1);
-            return qualified ? ((MenuGroup)OwnerElement).Name + "." + next : next;
+            return "POP" + (last + 1);
         }
 
         /// <summary>

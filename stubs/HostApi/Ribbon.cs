@@ -170,20 +170,6 @@ namespace EvnoTec.ZaldeLix.Customization
     [Serializable]
     public class RibbonSplitButton : RibbonContainer
     {
-        private string mSmallImage;
-        private string mLargeImage;
-
-        public string SmallImage
-        {
-            get { return mSmallImage; }
-            set { assign(ref mSmallImage, value); }
-        }
-
-        public string LargeImage
-        {
-            get { return mLargeImage; }
-            set { assign(ref mLargeImage, value); }
-        }
     }
 
     [Serializable]
@@ -197,19 +183,5 @@ namespace EvnoTec.ZaldeLix.Customization
     [Serializable]
     public class RibbonControl : RibbonControlBase
     {
-        private string mSmallImage;
-        private string mLargeImage;
-
-        public string SmallImage
-        {
-            get { return mSmallImage; }
-            set { assign(ref mSmallImage, value); }
-        }
-
-        public string LargeImage
-        {
-            get { return mLargeImage; }
-            set { assign(ref mLargeImage, value); }
-        }
     }
 }

@@ -29,10 +29,9 @@ namespace EvnoTec.Windows
     public class RibbonPanelSource : RibbonItem
     {
         /// <summary>
-        /// The menu group and the customization file the panel comes from.
+        /// The menu group the panel comes from.
         /// </summary>
         public string MenuGroupName { get; set; }
-        public string CuiFileName { get; set; }
     }
 
     public class RibbonPanel
@@ -56,7 +55,6 @@ namespace EvnoTec.ZaldeLix.Internal.Windows
             result.Name = panel.Name;
             result.Tag = panel;
             result.MenuGroupName = menuGroupName;
-            result.CuiFileName = cuiFileName;
             result.Items.Clear();
             result.Items.AddRange(panel.Items.Select(i => createItem(i, macros)));
             return result;

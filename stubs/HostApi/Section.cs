@@ -42,7 +42,8 @@ namespace EvnoTec.ZaldeLix.Customization
 
         /// <summary>
         /// Loads the file and the partial files it lists. A path that does not exist yet gives an
-        /// empty section whose menu group is named after the file.
+        /// empty section whose menu group is named after the file, with the four click groups
+        /// (click, Shift, Ctrl and Ctrl+Shift) that every file has.
         /// </summary>
         public CustomizationSection(string fileName)
             : this(fileName, null)
@@ -56,6 +57,11 @@ namespace EvnoTec.ZaldeLix.Customization
             if (!File.Exists(mFileName))
             {
                 mMenuGroup = new MenuGroup(this, groupNameFor(mFileName));
+                for (int number = 1; number <= 4; number++)
+                {
+                    mMenuGroup.MouseButtons.Add(new ButtonGroup { Number = number });
+                }
+                IsModified = false;
                 return;
             }
             ReadOnly = (File.GetAttributes(mFileName) & FileAttributes.ReadOnly) != 0;
@@ -136,6 +142,15 @@ namespace EvnoTec.ZaldeLix.Customization
         public ICollection getPartialCUIs()
         {
             return mPartials.AsReadOnly();
+        }
+
+        /// <summary>
+        /// The main file of this file (itself for a main file) and the partial files it lists.
+        /// </summary>
+        internal IEnumerable<CustomizationSection> loadedFiles()
+        {
+            CustomizationSection main = mParentCUI ?? this;
+            return new[] { main }.Concat(main.mPartials);
         }
 
         /// <summary>

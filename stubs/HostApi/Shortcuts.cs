@@ -27,14 +27,7 @@ namespace EvnoTec.ZaldeLix.Customization
         public string Keys
         {
             get { return mKeys; }
-            set
-            {
-                if (mKeys != value)
-                {
-                    assign(ref mKeys, value);
-                    CustomizationSection?.raiseShortcutKeyChanged(this, ShortcutKeyChangeAction.CommandOrQuantityChange);
-                }
-            }
+            set { assignKeys(ref mKeys, value); }
         }
 
         public string ShortcutName()
@@ -75,14 +68,7 @@ namespace EvnoTec.ZaldeLix.Customization
         public string Keys
         {
             get { return mKeys; }
-            set
-            {
-                if (mKeys != value)
-                {
-                    assign(ref mKeys, value);
-                    CustomizationSection?.raiseShortcutKeyChanged(this, ShortcutKeyChangeAction.CommandOrQuantityChange);
-                }
-            }
+            set { assignKeys(ref mKeys, value); }
         }
 
         public string ShortcutName()

@@ -143,13 +143,11 @@ namespace EvnoTec.ZaldeLix.Customization
     /// target's alias unqualified, so ToolbarReference and UnqualifiedAlias are the same.
     /// </summary>
     [Serializable]
-    public class ToolbarFlyout : ToolbarItemBase
+    public class ToolbarFlyout : ToolbarItemBase, IMenuGroupReference
     {
         private string mMenuGroup;
         private string mAlias;
         private bool mUseOwnIcon;
-        private string mSmallImage;
-        private string mLargeImage;
 
         public string FlyoutName
         {
@@ -181,18 +179,6 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             get { return mUseOwnIcon; }
             set { assign(ref mUseOwnIcon, value); }
-        }
-
-        public string SmallImage
-        {
-            get { return mSmallImage; }
-            set { assign(ref mSmallImage, value); }
-        }
-
-        public string LargeImage
-        {
-            get { return mLargeImage; }
-            set { assign(ref mLargeImage, value); }
         }
     }
 
@@ -284,26 +270,11 @@ namespace EvnoTec.ZaldeLix.Customization
     [Serializable]
     public class Panel : CustomizationElement
     {
-        private string mSmallImage;
-        private string mLargeImage;
-
         public Panel()
         {
             Rows = new ModelCollection<string>(this);
         }
 
         public ModelCollection<string> Rows { get; }
-
-        public string SmallImage
-        {
-            get { return mSmallImage; }
-            set { assign(ref mSmallImage, value); }
-        }
-
-        public string LargeImage
-        {
-            get { return mLargeImage; }
-            set { assign(ref mLargeImage, value); }
-        }
     }
 }

@@ -87,13 +87,27 @@ namespace EvnoTec.ZaldeLix.Customization
     }
 
     /// <summary>
+    /// A workspace's entry for an element of a menu group, named by the group's name.
+    /// </summary>
+    [Serializable]
+    public class WorkspaceElement : CustomizationElement, IMenuGroupReference
+    {
+        private string mMenuGroup;
+
+        public string MenuGroup
+        {
+            get { return mMenuGroup; }
+            set { assign(ref mMenuGroup, value); }
+        }
+    }
+
+    /// <summary>
     /// A toolbar of a menu group as a workspace shows it; Display 1 shows it.
     /// </summary>
     [Serializable]
-    public class WorkspaceToolbar : CustomizationElement
+    public class WorkspaceToolbar : WorkspaceElement
     {
         private string mToolbarId;
-        private string mMenuGroup;
         private int mDisplay;
 
         [field: NonSerialized]
@@ -105,20 +119,13 @@ namespace EvnoTec.ZaldeLix.Customization
             set { assign(ref mToolbarId, value); }
         }
 
-        public string MenuGroup
-        {
-            get { return mMenuGroup; }
-            set { assign(ref mMenuGroup, value); }
-        }
-
         public int Display
         {
             get { return mDisplay; }
             set
             {
-                if (mDisplay != value)
+                if (assign(ref mDisplay, value))
                 {
-                    assign(ref mDisplay, value);
                     WSToolbarChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
@@ -129,22 +136,15 @@ namespace EvnoTec.ZaldeLix.Customization
     /// A menu of a menu group as a workspace shows it; Display 1 shows it.
     /// </summary>
     [Serializable]
-    public class WorkspacePopMenu : CustomizationElement
+    public class WorkspacePopMenu : WorkspaceElement
     {
         private string mPopMenuID;
-        private string mMenuGroup;
         private int mDisplay;
 
         public string PopMenuID
         {
             get { return mPopMenuID; }
             set { assign(ref mPopMenuID, value); }
-        }
-
-        public string MenuGroup
-        {
-            get { return mMenuGroup; }
-            set { assign(ref mMenuGroup, value); }
         }
 
         public int Display
@@ -158,21 +158,14 @@ namespace EvnoTec.ZaldeLix.Customization
     /// A quick access toolbar of a menu group that a workspace shows.
     /// </summary>
     [Serializable]
-    public class WorkspaceQuickAccessToolbar : CustomizationElement
+    public class WorkspaceQuickAccessToolbar : WorkspaceElement
     {
         private string mQuickAccessToolbarId;
-        private string mMenuGroup;
 
         public string QuickAccessToolbarId
         {
             get { return mQuickAccessToolbarId; }
             set { assign(ref mQuickAccessToolbarId, value); }
-        }
-
-        public string MenuGroup
-        {
-            get { return mMenuGroup; }
-            set { assign(ref mMenuGroup, value); }
         }
     }
 
@@ -180,21 +173,14 @@ namespace EvnoTec.ZaldeLix.Customization
     /// A ribbon tab of a menu group that a workspace shows.
     /// </summary>
     [Serializable]
-    public class WorkspaceRibbonTab : CustomizationElement
+    public class WorkspaceRibbonTab : WorkspaceElement
     {
         private string mRibbonTabId;
-        private string mMenuGroup;
 
         public string RibbonTabId
         {
             get { return mRibbonTabId; }
             set { assign(ref mRibbonTabId, value); }
-        }
-
-        public string MenuGroup
-        {
-            get { return mMenuGroup; }
-            set { assign(ref mMenuGroup, value); }
         }
     }
 }
