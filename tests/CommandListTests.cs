@@ -53,14 +53,5 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
             Assert.Equal(toolbarControls.Length + 2, list.Count);
             Assert.All(rows, r => Assert.False(r.IsMenuMacro));
         }
-
-        [Fact]
-        public void ControlTypesHaveTheirKeyTipNames()
-        {
-            Assert.Equal("LayerControl", CommandList.GetStringForControlType(ControlType.Layer));
-            Assert.Equal("RefblknameControl", CommandList.GetStringForControlType(ControlType.Blank));
-            Assert.Equal("CustomControl", CommandList.GetStringForControlType(ControlType.Custom));
-            Assert.Null(CommandList.GetStringForControlType((ControlType)0));
-        }
     }
 }

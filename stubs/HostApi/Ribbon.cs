@@ -32,9 +32,12 @@ namespace EvnoTec.ZaldeLix.Customization
     [Serializable]
     public class RibbonItem : CustomizationElement
     {
+        /// <summary>
+        /// True for a quick access toolbar and the items inside one.
+        /// </summary>
         public bool IsInQuickAccessToolBar()
         {
-            for (ElementBase element = mParent; element != null; element = element.mParent)
+            for (ElementBase element = this; element != null; element = element.mParent)
             {
                 if (element is QuickAccessToolbar)
                 {

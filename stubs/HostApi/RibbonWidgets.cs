@@ -46,7 +46,7 @@ namespace EvnoTec.ZaldeLix.Internal.Windows
     {
         /// <summary>
         /// Fills target (a new widget when null) from the customization panel: one widget per item,
-        /// nested as the items are; command buttons are named after their macro in macros.
+        /// nested as the items are; an item without a name of its own shows its macro's name in macros.
         /// </summary>
         public static EvnoTec.Windows.RibbonPanelSource CreateRibbonPanelSource(RibbonPanelSource panel, string menuGroupName, string cuiFileName, Dictionary<string, MenuMacro> macros, EvnoTec.Windows.RibbonPanelSource target)
         {
@@ -78,7 +78,7 @@ namespace EvnoTec.ZaldeLix.Internal.Windows
             EvnoTec.Windows.RibbonItem widget = new EvnoTec.Windows.RibbonItem
             {
                 Id = item.ElementID,
-                Name = macroId != null && macros.TryGetValue(macroId, out macro) ? macro.macro.Name : item.Name,
+                Name = item.Name ?? (macroId != null && macros.TryGetValue(macroId, out macro) ? macro.macro.Name : null),
                 Tag = item
             };
             RibbonContainer container = item as RibbonContainer;

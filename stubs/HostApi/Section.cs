@@ -74,7 +74,7 @@ namespace EvnoTec.ZaldeLix.Customization
             mMenuGroup.mSection = this;
             mPartialFiles = (List<string>)content[1];
             mPackage = (MenuPackage)content[2];
-            foreach (ObjectType objectType in mMenuGroup.descendants().OfType<ObjectType>())
+            foreach (ObjectType objectType in mMenuGroup.descendants().OfType<ObjectType>().Where(t => !(t is ObjectSubtype)))
             {
                 objectType.registerClass();
             }

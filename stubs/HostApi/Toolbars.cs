@@ -115,6 +115,16 @@ namespace EvnoTec.ZaldeLix.Customization
             parent.ToolbarItems.insertAt(this, index);
         }
 
+        /// <summary>
+        /// The same on a toolbar.
+        /// </summary>
+        public ToolbarButton(string macroId, string name, Toolbar parent, int index)
+        {
+            mMacroID = macroId;
+            Name = name;
+            parent.ToolbarItems.insertAt(this, index);
+        }
+
         public override string Name
         {
             get { return base.Name ?? ReferencedMacro?.macro.Name; }
