@@ -989,7 +989,7 @@ namespace EvnoTec.ZaldeLix.Customization
             MenuMacro existing = custSection.getMenuMacro(menuMacro.ElementID);
             if (existing == null)
             {
-                return custSection.CloneMenuMacro(menuMacro, false);
+                return listed(custSection.CloneMenuMacro(menuMacro, false));
             }
             if (MacroCloneAction.Check == macroCloneAction)
             {
@@ -1000,12 +1000,29 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 case MacroCloneAction.Replace:
                     existing.Parent.MenuMacros.Remove(existing);
-                    return custSection.CloneMenuMacro(menuMacro, false);
+                    return listed(custSection.CloneMenuMacro(menuMacro, false));
                 case MacroCloneAction.Rename:
-                    return custSection.CloneMenuMacro(menuMacro, true);
+                    return listed(custSection.CloneMenuMacro(menuMacro, true));
                 default:
                     return existing;
             }
+        }
+
+        /// <summary>
+        /// Gives a macro cloned into a file its command list row, unless the list has it already;
+        /// the row of a macro it replaced (the same file and id) goes.
+        /// </summary>
+        private static MenuMacro listed(MenuMacro clone)
+        {
+            CommandListControl commandListControl = MainWindow.Instance?.commandListControl;
+            if (commandListControl?.CommandItems != null && !commandListControl.CommandItems.Contains(clone))
+            {
+                SelectedUidList replaced = new SelectedUidList();
+                replaced.Add(new UidPair(clone.CustomizationSection, clone.ElementID));
+                commandListControl.Remove(replaced);
+                CommandListInterface.addRow(commandListControl, clone.CustomizationSection, clone);
+            }
+            return clone;
         }
 
         /// <summary>

@@ -49,13 +49,20 @@ namespace EvnoTec.ZaldeLix.Customization
             while (macroGroups.SelectMany(g => g.MenuMacros).Any(m => m.Name == name));
             MenuMacro menuMacro = new MenuMacro { Name = name };
             macroGroups[0].MenuMacros.Add(menuMacro);
+            commandListControl.ScrollToSingleUid(addRow(commandListControl, custSection, menuMacro).UidPair);
+            return menuMacro;
+        }
 
+        /// <summary>
+        /// Adds the row of a macro of custSection, with the file's command type, and returns it.
+        /// </summary>
+        internal static CommandListItem addRow(CommandListControl commandListControl, CustomizationSection custSection, MenuMacro menuMacro)
+        {
             CommandListItem item = new CommandListItem(custSection, menuMacro,
                 new CommandListFilter(commandListControl.commandTypeComoBox.getCommandType(custSection.MenuGroupName)));
             commandListControl.CommandItems.Add(item);
             commandListControl.ListView.Items.Refresh();
-            commandListControl.ScrollToSingleUid(item.UidPair);
-            return menuMacro;
+            return item;
         }
 
         /// <summary>

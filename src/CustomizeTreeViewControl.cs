@@ -51,14 +51,16 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Opens the main file and its partial files (on the first visit; later the open ones are
-        /// kept), builds the tree of all files and fills the command list from all files.
+        /// Opens the main file and its partial files and resolves the current workspace in them (on
+        /// the first visit; later the open ones are kept), builds the tree of all files and fills
+        /// the command list from all files.
         /// </summary>
         internal void OnOpenAllCUIXs(bool firstVisit)
         {
             if (firstVisit && !string.IsNullOrEmpty(MainWindow.MainCUIPath))
             {
                 Document.OpenMainFile(MainWindow.MainCUIPath);
+                MainWindow.initWSCURRENT();
             }
             populate(null);
         }
@@ -107,7 +109,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         /// <summary>
         /// Lists the open files in the selector, selects the row of path (all files when null or
-        /// no longer open), shows its tree and fills the command list from all files.
+        /// no longer open) and shows its tree and command list.
         /// </summary>
         private void populate(string path)
         {
@@ -130,7 +132,6 @@ namespace EvnoTec.ZaldeLix.Customization
                 MainWindow.SelectMainFile(mFileSelector, path);
             }
             showSelectedFile();
-            MainWindow.Instance.initCommandListByAllCUIXs();
         }
 
         private string selectedPath()
@@ -153,8 +154,8 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Shows the tree of the selected row: the main file with its partial files for the first
-        /// two rows, a partial file alone for its row.
+        /// Shows the tree and the command list of the selected row: the main file with its partial
+        /// files for the first two rows, a partial file alone for its row.
         /// </summary>
         private void showSelectedFile()
         {
@@ -162,10 +163,12 @@ namespace EvnoTec.ZaldeLix.Customization
             if (partial == null)
             {
                 mTreeView.init(MainCUIFile, MultiSelectTreeView.TreeViewMode.MainFile, null);
+                MainWindow.Instance.initCommandListByAllCUIXs();
             }
             else
             {
                 mTreeView.init(partial.CUIFile, MultiSelectTreeView.TreeViewMode.PartialFile, null);
+                MainWindow.Instance.PopulateCustomizeTabCommandList(partial);
             }
             mLastFileIndex = mFileSelector.SelectedIndex;
             MainWindow.SelectFile(mFileSelector, mLastFileIndex);

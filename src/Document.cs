@@ -222,12 +222,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 openMain(new CustomizationSection(Filename));
                 return;
             }
-            // A partial file is opened again through the main file, where it then comes last.
-            string path = Filename;
-            MainCuiFile.RemovePartialMenuFile(mCUIFile);
-            mCUIFile = MainCuiFile.AddPartialMenuFile(path);
-            mPartialDocuments.Remove(this);
-            mPartialDocuments.Add(this);
+            // A partial file is opened again in its place in the main file's list.
+            mCUIFile = MainCuiFile.ReloadPartialMenuFile(mCUIFile);
             DocumentOpened?.Invoke(this, EventArgs.Empty);
         }
 

@@ -1410,6 +1410,10 @@ namespace EvnoTec.ZaldeLix.Customization
                         MenuMacro macro = CommandListInterface.AddNew(commandListControl, section);
                         section?.MenuGroup?.SetModifiedItems(MenuGroup.ItemsCollection.MacroGroups);
                         ReportCreatedMacros(macro);
+                        // The new row is selected without a Selected event: its command is shown as
+                        // a click on the row shows it.
+                        if (null != macro)
+                            handleCommandListItemSelected();
 
                     }
                     break;

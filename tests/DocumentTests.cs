@@ -123,15 +123,18 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
         [Fact]
         public void ARestoredPartialFileStaysListedInTheMainFile()
         {
-            Document.OpenMainFile(createMainFile("partial.cuix"));
-            Document partial = Document.PartialDocuments.Single();
+            Document.OpenMainFile(createMainFile("first.cuix", "second.cuix"));
+            Document partial = Document.PartialDocuments.First();
             partial.CUIFile.MenuGroup.Name = "CHANGED";
             partial.Save();
 
             partial.RestoreBackup(false);
-            Assert.Equal("PARTIAL", partial.CUIFile.MenuGroupName);
-            Assert.Same(partial.CUIFile, Document.MainCuiFile.getPartialCUIs().Cast<CustomizationSection>().Single());
+            Assert.Equal("FIRST", partial.CUIFile.MenuGroupName);
+            Assert.Equal(new[] { "FIRST", "SECOND" }, Document.MainCuiFile.getPartialCUIs().Cast<CustomizationSection>().Select(s => s.MenuGroupName));
+            Assert.Same(partial.CUIFile, Document.MainCuiFile.getPartialCUIs().Cast<CustomizationSection>().First());
+            Assert.Same(partial, Document.PartialDocuments.First());
             Assert.Same(Document.MainCuiFile, partial.CUIFile.ParentCUI);
+            Assert.False(Document.MainCuiDoc.IsModified);
         }
     }
 }

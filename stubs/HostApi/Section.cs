@@ -184,7 +184,19 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
-        private string relativePath(string path)
+        /// <summary>
+        /// Loads a listed partial file again from its path, in its place in the list; this main
+        /// file is not modified. Returns the partial section loaded.
+        /// </summary>
+        public CustomizationSection ReloadPartialMenuFile(CustomizationSection partial)
+        {
+            CustomizationSection reloaded = new CustomizationSection(partial.CUIFileName, this);
+            mPartials[mPartials.IndexOf(partial)] = reloaded;
+            partial.mParentCUI = null;
+            return reloaded;
+        }
+
+                private string relativePath(string path)
         {
             string directory = Path.GetDirectoryName(mFileName ?? path) + Path.DirectorySeparatorChar;
             return path.StartsWith(directory, StringComparison.OrdinalIgnoreCase) ? path.Substring(directory.Length) : path;
