@@ -609,30 +609,41 @@ namespace EvnoTec.ZaldeLix.Customization
                 return;
             }
             CUITVItem parent = Parent;
+            ArrayList parents = new ArrayList();
             foreach (CUITVItem item in items)
             {
                 if (item.IsEditEnable)
                 {
+                    parents.Add(item.Parent);
                     item.doRemove();
                 }
             }
+            renumberClickGroups(parents);
             parent?.BringIntoView(true);
         }
 
         /// <summary>
-        /// Removes the node's element from the model and, when that succeeded, the node.
+        /// Removes the node's element from the model and, when that succeeded, the node; nothing
+        /// of a read-only file is removed.
         /// </summary>
         internal void doRemove()
         {
             CUITVItem parent = Parent;
-            if (parent != null && OnRemoveElement())
+            if (parent != null && IsEditEnable && OnRemoveElement())
             {
                 parent.Items.Remove(this);
-                // Button numbers follow the positions, so the click group numbers its buttons again.
-                if (parent is MouseClickTVItem)
-                {
-                    parent.reInitChildItems();
-                }
+            }
+        }
+
+        /// <summary>
+        /// Button numbers follow the positions, so each click group among the nodes that lost
+        /// buttons numbers its buttons again, once.
+        /// </summary>
+        internal static void renumberClickGroups(IEnumerable parents)
+        {
+            foreach (MouseClickTVItem clickGroup in parents.OfType<MouseClickTVItem>().Distinct().ToList())
+            {
+                clickGroup.reInitChildItems();
             }
         }
 
@@ -806,16 +817,17 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// A new dashboard panel after the panel of this node, with one new empty row.
+        /// A new dashboard panel after the panel of this node (at the end from the panel set node),
+        /// with one new empty row.
         /// </summary>
         protected void commandNewPanel(object sender, EventArgs e)
         {
             CUITVItem panelItem = findAncestor<PanelTVItem>();
-            CUITVItem panelSetItem = panelItem.Parent;
+            CUITVItem panelSetItem = panelItem?.Parent ?? this;
             ModelCollection<Panel> panels = ((PanelSet)panelSetItem.Tag).Panels;
             Panel panel = new Panel { Name = LocalResources.GetString("ID_MENU0010") };
             panel.Rows.Add(newToolPanel(CUIFile, "ID_MENU0011").Aliases[0]);
-            panels.Insert(panels.IndexOf((Panel)panelItem.Tag) + 1, panel);
+            panels.Insert(panelItem == null ? panels.Count : panels.IndexOf((Panel)panelItem.Tag) + 1, panel);
             insertNewItem(panelSetItem, panelItem, new PanelTVItem(panel, CUIFile)).afterNew(false, false);
         }
 

@@ -86,8 +86,8 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 lispFiles.Remove(lispFile);
             }
-            // With no insertion item the dragged files go to the front of the list.
-            int index = insertedItem != null ? lispFiles.IndexOf(insertedItem.Tag as string) : 0;
+            // With no insertion item (a drop after the last file) the dragged files go to the end.
+            int index = insertedItem != null ? lispFiles.IndexOf(insertedItem.Tag as string) : lispFiles.Count;
             lispFiles.InsertRange(index, draggedElements);
             reInitChildItems();
             CUIFile.MenuGroup.SetModifiedItems(MenuGroup.ItemsCollection.LispFiles);

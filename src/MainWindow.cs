@@ -3347,6 +3347,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     case ExpanderType.ToolbarPreview:
                         MainWindow.Instance.toolbarPreviewExpander.Visibility = Visibility.Collapsed;
+                        MainWindow.Instance.toolbarPreviewControl.PreviewExit();
                         break;
                     case ExpanderType.PanelPreview:
                         MainWindow.Instance.ribbonPanelPreviewExpander.Visibility = Visibility.Collapsed;

@@ -525,6 +525,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 MacroCloneAction macroAction = MacroCloneAction.Check;
                 ContainerCloneAction containerAction = ContainerCloneAction.Rename;
                 ArrayList sources = new ArrayList(items);
+                ArrayList sourceParents = new ArrayList();
                 // Each copy goes right at the drop position, so below the target the last one is
                 // made first.
                 if (TVItemOverMode.Bottom == overMode)
@@ -545,8 +546,10 @@ namespace EvnoTec.ZaldeLix.Customization
                         CUITVItem from = source.Parent;
                         source.doRemove();
                         recordMove(tag, from, container);
+                        sourceParents.Add(from);
                     }
                 }
+                CUITVItem.renumberClickGroups(sourceParents);
                 container.reInitChildItems();
             }
             container.IsExpanded = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Controls;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -53,10 +54,31 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             Panel panel = (Panel)Parent.Tag;
             ToolPanel toolPanel = newToolPanel(CUIFile, "ID_MENU0011");
-            // The panel names this row by one of its tool panel's aliases.
-            int index = panel.Rows.IndexOf(((ToolPanel)Tag).Aliases.FirstOrDefault(panel.Rows.Contains));
-            panel.Rows.Insert(index + 1, toolPanel.Aliases[0]);
+            panel.Rows.Insert(panel.Rows.IndexOf(rowAlias(panel)) + 1, toolPanel.Aliases[0]);
             insertNewItem(Parent, this, new PanelRowTVItem(toolPanel, CUIFile)).afterNew(false, false);
+        }
+
+        /// <summary>
+        /// The panel names this row by one of its tool panel's aliases.
+        /// </summary>
+        private string rowAlias(Panel panel)
+        {
+            return ((ToolPanel)Tag).Aliases.FirstOrDefault(panel.Rows.Contains);
+        }
+
+        protected override void addContextMenuItems(ContextMenu cm)
+        {
+            addEditContextMenuItem(cm, "ID_MENU0011", insertNewRow);
+            addContextMenuRenameRemove(cm, null, commandRemove, true, true);
+        }
+
+        /// <summary>
+        /// Takes the row's entry out of its panel's rows.
+        /// </summary>
+        protected override bool OnRemoveElement()
+        {
+            Panel panel = (Panel)Parent.Tag;
+            return panel.Rows.Remove(rowAlias(panel));
         }
 
         /// <summary>

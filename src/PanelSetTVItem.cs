@@ -1,3 +1,6 @@
+using System;
+using System.Windows.Controls;
+
 namespace EvnoTec.ZaldeLix.Customization
 {
     /// <summary>
@@ -18,6 +21,11 @@ namespace EvnoTec.ZaldeLix.Customization
                 Items.Add(item);
                 item.initChildItems();
             }
+        }
+
+        protected override void addContextMenuItems(ContextMenu cm)
+        {
+            addEditContextMenuItem(cm, "ID_MENU0010", commandNewPanel);
         }
     }
 
@@ -49,6 +57,28 @@ namespace EvnoTec.ZaldeLix.Customization
                     item.initChildItems();
                 }
             }
+        }
+
+        protected override void addContextMenuItems(ContextMenu cm)
+        {
+            addEditContextMenuItem(cm, "ID_MENU0010", commandNewPanel);
+            addEditContextMenuItem(cm, "ID_MENU0011", commandNewRow);
+            addContextMenuRenameRemove(cm, null, commandRemove, true, true);
+        }
+
+        /// <summary>
+        /// A new row, showing a new empty tool panel, at the end of the panel.
+        /// </summary>
+        private void commandNewRow(object sender, EventArgs e)
+        {
+            ToolPanel toolPanel = newToolPanel(CUIFile, "ID_MENU0011");
+            ((Panel)Tag).Rows.Add(toolPanel.Aliases[0]);
+            insertNewItem(this, null, new PanelRowTVItem(toolPanel, CUIFile)).afterNew(false, false);
+        }
+
+        protected override bool OnRemoveElement()
+        {
+            return ((PanelSet)Parent.Tag).Panels.Remove((Panel)Tag);
         }
     }
 }

@@ -50,7 +50,9 @@ namespace EvnoTec.ZaldeLix.Customization
             bag.Macro = element as MenuMacro ?? referencedMacro(element);
             if (!(element is MenuMacro))
             {
-                bag.add("IDS_PropName", GeneralCategory, typeof(string), (s, e) => element.Name, (s, e) => setName(e, name => element.Name = name));
+                // A submenu goes by the name of the menu it shows, as in the tree.
+                CustomizationElement named = element.CustomizationSection?.getPopMenu((element as PopMenuRef)?.MenuReference) ?? element;
+                bag.add("IDS_PropName", GeneralCategory, typeof(string), (s, e) => named.Name, (s, e) => setName(e, name => named.Name = name));
             }
             bag.add("IDS_PropElementID", AdvancedCategory, typeof(string), (s, e) => element.ElementID);
 

@@ -123,11 +123,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 window.ReportEditedMacros(menuMacro);
                 window.ButtonImageControl.SetCurrent(menuMacro.CustomizationSection, menuMacro.macro, menuMacro.macro.SmallImage, menuMacro.macro.LargeImage);
             }
-            // A hidden toolbar preview is left alone: rebuilding it selects its last item in the tree.
-            if (Visibility.Visible == window.toolbarPreviewExpander.Visibility)
-            {
-                window.toolbarPreviewControl.UpdatePreview();
-            }
+            window.toolbarPreviewControl.UpdatePreview();
             if (Visibility.Visible == window.ribbonPanelPreviewExpander.Visibility)
             {
                 window.ribbonPanelPreviewControl.UpdatePreview();
@@ -143,9 +139,18 @@ namespace EvnoTec.ZaldeLix.Customization
             e.Cancel = null == property || !property.CanResetValue(mGrid.SelectedObject);
         }
 
+        /// <summary>
+        /// A reset takes the path of an edit. Resetting a macro shows its properties anew, without
+        /// the node, so the node that showed it is relabelled here.
+        /// </summary>
         private void resetClicked(object sender, EventArgs e)
         {
-            mGrid.SelectedGridItem.PropertyDescriptor.ResetValue(mGrid.SelectedObject);
+            System.Windows.Forms.GridItem item = mGrid.SelectedGridItem;
+            object oldValue = item.Value;
+            CUITVItem node = mNode;
+            item.PropertyDescriptor.ResetValue(mGrid.SelectedObject);
+            gridPropertyValueChanged(mGrid, new System.Windows.Forms.PropertyValueChangedEventArgs(item, oldValue));
+            node?.UpdateLabel();
         }
     }
 }

@@ -19,6 +19,11 @@ namespace EvnoTec.ZaldeLix.Customization
             get { return Tag as Workspace; }
         }
 
+        internal override void UpdateLabel()
+        {
+            Header = Workspace.Name;
+        }
+
         /// <summary>
         /// The workspace's content, built for the root of the workspace pane only: a group each for
         /// its quick access toolbars, ribbon tabs, toolbars and menus, always all four in that

@@ -89,6 +89,23 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
         }
 
         [Fact]
+        public void ASubmenuIsNamedAndRenamedThroughTheMenuItShows()
+        {
+            CustomizationSection section = new CustomizationSection();
+            PopMenu menu = section.CreatePopMenu(true);
+            PopMenu submenu = section.CreatePopMenu(false);
+            submenu.Name = "Recent";
+            PopMenuRef menuRef = new PopMenuRef(submenu, menu, 0);
+            PropertyBag bag = PropertyBag.ForElement(menuRef, m => { });
+            PropertyDescriptor name = property(bag, "IDS_PropCategoryGeneral", "IDS_PropName");
+
+            Assert.Equal("Recent", name.GetValue(bag));
+            name.SetValue(bag, "Recent Files");
+            Assert.Equal("Recent Files", submenu.Name);
+            Assert.Null(menuRef.Name);
+        }
+
+        [Fact]
         public void AliasesAreEditedInTheirOwnEditorAndShownAsAList()
         {
             CustomizationSection section = new CustomizationSection();
