@@ -612,11 +612,8 @@ namespace EvnoTec.ZaldeLix.Customization
             ArrayList parents = new ArrayList();
             foreach (CUITVItem item in items)
             {
-                if (item.IsEditEnable)
-                {
-                    parents.Add(item.Parent);
-                    item.doRemove();
-                }
+                parents.Add(item.Parent);
+                item.doRemove();
             }
             renumberClickGroups(parents);
             parent?.BringIntoView(true);
@@ -1021,13 +1018,13 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Gives a macro cloned into a file its command list row, unless the list has it already;
-        /// the row of a macro it replaced (the same file and id) goes.
+        /// Gives a macro cloned into a file its command list row, in place of the row of a macro it
+        /// replaced (the same file and id), so the clone has one row.
         /// </summary>
         private static MenuMacro listed(MenuMacro clone)
         {
             CommandListControl commandListControl = MainWindow.Instance?.commandListControl;
-            if (commandListControl?.CommandItems != null && !commandListControl.CommandItems.Contains(clone))
+            if (commandListControl?.CommandItems != null)
             {
                 SelectedUidList replaced = new SelectedUidList();
                 replaced.Add(new UidPair(clone.CustomizationSection, clone.ElementID));

@@ -1,7 +1,8 @@
-// Stand-in for the host program: it is given a main customization file (one with the host's default
-// content is written when the path does not exist), shows the host's main window and runs one command of the
-// editor plug-in in the WPF application loop. An entity class name after CUI (with '|' and a subtype
-// GUID for a subtype) stands for an entity the user picked to customize quick properties for.
+// Stand-in for the host program: it is given a main customization file (one with the host's
+// default content is written when the path does not exist), shows the host's main window and runs
+// one command of the editor plug-in in the WPF application loop. An entity class name after CUI
+// (with '|' and a subtype GUID for a subtype) stands for an entity the user picked to customize
+// quick properties for.
 //   ZaldeLixHost <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS] [picked entity]
 using System;
 using System.IO;

@@ -196,7 +196,7 @@ namespace EvnoTec.ZaldeLix.Customization
             return reloaded;
         }
 
-                private string relativePath(string path)
+        private string relativePath(string path)
         {
             string directory = Path.GetDirectoryName(mFileName ?? path) + Path.DirectorySeparatorChar;
             return path.StartsWith(directory, StringComparison.OrdinalIgnoreCase) ? path.Substring(directory.Length) : path;
