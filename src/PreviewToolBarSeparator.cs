@@ -10,6 +10,8 @@ namespace EvnoTec.ZaldeLix.Customization
         internal PreviewToolBarSeparator(ToolbarItemBase item)
         {
             ToolbarItem = item;
+            // A toolbar styles only plain separators; this one asks for the same style.
+            SetResourceReference(StyleProperty, ToolBar.SeparatorStyleKey);
         }
 
         public ToolbarItemBase ToolbarItem { get; private set; }

@@ -48,7 +48,8 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             PropertyBag bag = new PropertyBag(true != element.CustomizationSection?.ReadOnly);
             bag.Macro = element as MenuMacro ?? referencedMacro(element);
-            if (!(element is MenuMacro))
+            // A workspace entry has no name of its own; its element is renamed in the customize tree.
+            if (!(element is MenuMacro || element is WorkspaceElement))
             {
                 // A submenu goes by the name of the menu it shows, as in the tree.
                 CustomizationElement named = element.CustomizationSection?.getPopMenu((element as PopMenuRef)?.MenuReference) ?? element;

@@ -181,7 +181,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         /// <summary>
         /// A separator or panel break is a line across its row or stack; a split button is drawn
-        /// as a button.
+        /// as a button, as its first button when it has no name of its own.
         /// </summary>
         private UIElement createItem(EvnoTec.Windows.RibbonItem widget, string menuGroupName)
         {
@@ -200,13 +200,15 @@ namespace EvnoTec.ZaldeLix.Customization
                 return createBorder(widget, children);
             }
             StackPanel button = new StackPanel { Orientation = Orientation.Horizontal };
+            EvnoTec.Windows.RibbonItem shown = item is RibbonSplitButton && string.IsNullOrEmpty(widget.Name) ? widget.Items.FirstOrDefault() ?? widget : widget;
+            item = shown.Tag;
             string imageName = (item as RibbonItem)?.GetMenuMacro()?.macro.SmallImage ?? (item as RibbonSplitButton)?.SmallImage ?? (item as RibbonControl)?.SmallImage;
             ImageSource image = ImageManager.GetImageSoure(imageName, menuGroupName, true);
             if (null != image)
             {
                 button.Children.Add(new Image { Source = image, Stretch = Stretch.None, Margin = new Thickness(0, 0, 3, 0) });
             }
-            button.Children.Add(new TextBlock { Text = widget.Name, VerticalAlignment = VerticalAlignment.Center });
+            button.Children.Add(new TextBlock { Text = shown.Name, VerticalAlignment = VerticalAlignment.Center });
             return createBorder(widget, button);
         }
 

@@ -217,13 +217,12 @@ namespace EvnoTec.ZaldeLix.Customization {
         }
 
         public void SelectToolBarItem (Control control, ToolbarItemBase toolbarItemBase, bool updateTree) {
-            // A null control clears the highlight but leaves SelectedItem as it was.
+            // A null control clears the highlight and SelectedItem with it.
             SelectedControl = control;
+            SelectedItem = toolbarItemBase;
             if (control == null) {
                 return;
             }
-
-            SelectedItem = toolbarItemBase;
 
             if (updateTree) {
                 MainWindow.Instance.SelectToolbarItemInTree (Toolbar, toolbarItemBase);

@@ -89,7 +89,7 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
         }
 
         [Fact]
-        public void ASubmenuIsNamedAndRenamedThroughTheMenuItShows()
+        public void TheNameRowRenamesWhatTheTreeShows()
         {
             CustomizationSection section = new CustomizationSection();
             PopMenu menu = section.CreatePopMenu(true);
@@ -103,6 +103,10 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
             name.SetValue(bag, "Recent Files");
             Assert.Equal("Recent Files", submenu.Name);
             Assert.Null(menuRef.Name);
+
+            // A workspace entry has no name of its own, so it gets no name row.
+            PropertyBag entry = PropertyBag.ForElement(new WorkspacePopMenu(), m => { });
+            Assert.DoesNotContain(TypeDescriptor.GetProperties(entry).Cast<PropertyDescriptor>(), p => p.DisplayName == LocalResources.GetString("IDS_PropName"));
         }
 
         [Fact]

@@ -174,16 +174,6 @@ namespace EvnoTec.ZaldeLix.Customization
             return partial;
         }
 
-        public void RemovePartialMenuFile(CustomizationSection partial)
-        {
-            if (mPartials.Remove(partial))
-            {
-                mPartialFiles.Remove(relativePath(partial.CUIFileName));
-                partial.mParentCUI = null;
-                setModified();
-            }
-        }
-
         /// <summary>
         /// Loads a listed partial file again from its path, in its place in the list; this main
         /// file is not modified. Returns the partial section loaded.
