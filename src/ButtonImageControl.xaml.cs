@@ -204,14 +204,18 @@ namespace EvnoTec.ZaldeLix.Customization
                         }
                         // The exported bitmap always uses the small-image flag, whatever radio
                         // button is checked.
-                        System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(ImageManager.GetBitmap(ImageManager.ImageList[mSelected]?.ImageName, ImageManager.ImageList[mSelected]?.GroupName, true, false));
-                        if (null != bitmap)
+                        using (System.Drawing.Image image = ImageManager.GetBitmap(ImageManager.ImageList[mSelected]?.ImageName, ImageManager.ImageList[mSelected]?.GroupName, true, false))
+                        using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(image))
                         {
-                            bitmap.Save(fileName, imageFormat);
+                            if (null != bitmap)
+                            {
+                                bitmap.Save(fileName, imageFormat);
+                            }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MainWindow.ShowAlert(ex.Message);
                     }
                 }
             }

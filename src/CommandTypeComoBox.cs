@@ -44,8 +44,8 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         public void SetToLegacy()
         {
-            // Assumes the legacy entry is the last item in the list.
-            this.SelectedIndex = this.Items.Count - 1;
+            // The legacy entry stays at index 1; command types are inserted after it.
+            this.SelectedIndex = 1;
         }
 
         /// <summary>

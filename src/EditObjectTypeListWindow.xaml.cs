@@ -57,8 +57,8 @@ namespace EvnoTec.ZaldeLix.Customization
 
         private void oKButtonClicked(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Any exception is swallowed and the window stays open, so a failure part way through
-            // leaves the edits already made to ObjectTypes in place.
+            // On any exception its message is shown and the window stays open; a failure part way
+            // through leaves the edits already made to ObjectTypes in place.
             try
             {
                 ObjectType firstObjectType = null;
@@ -262,8 +262,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 this.Close();
             }
-            catch
+            catch (Exception ex)
             {
+                MainWindow.ShowAlert(ex.Message);
             }            
         } //oKButtonClicked
 

@@ -22,12 +22,19 @@ namespace EvnoTec.ZaldeLix.Customization
                 new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.AffectsMeasure));
             // The default style key makes WPF look up the theme style written for this type.
             DefaultStyleKeyProperty.OverrideMetadata(typeof(ExpanderControl), new FrameworkPropertyMetadata(typeof(ExpanderControl)));
+            // Coercion keeps the control expanded while it may not collapse, whoever sets
+            // IsExpanded: a binding, the header toggle or a call through an Expander reference.
+            IsExpandedProperty.OverrideMetadata(typeof(ExpanderControl), new FrameworkPropertyMetadata(false, null, coerceIsExpanded));
+        }
+
+        private static object coerceIsExpanded(DependencyObject d, object value)
+        {
+            return (bool)value || ((ExpanderControl)d).Collapsable ? value : true;
         }
 
         /// <summary>
-        /// This hides base.IsExpanded rather than overriding it, so a binding, the header toggle or
-        /// a call through an Expander reference still collapses the control; only callers typed as
-        /// ExpanderControl are blocked.
+        /// This hides base.IsExpanded; the coercion above blocks a collapse whichever property is
+        /// set.
         /// </summary>
         public new bool IsExpanded
         {

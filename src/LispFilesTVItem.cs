@@ -50,20 +50,22 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal override object OnCloneItem(CUITVItem sourceItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, ref MacroCloneAction mAction, ref ContainerCloneAction cAction)
         {
-            // An insertion tag is looked up only when the drop target is a ShortcutKeyTVItem;
-            // otherwise the copy goes to the front.
-            object tag = mouseOverTVItem is ShortcutKeyTVItem ?
-                    CUITVItem.getInsertionItemTag(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Middle) : null;
+            // An insertion tag is looked up only when the drop target is a LISP file: the copy goes
+            // before it, or after it unless the pointer is over its top part. A drop on this node
+            // itself puts the copy at the front.
+            object tag = mouseOverTVItem is LispFileTVItem ?
+                    CUITVItem.getInsertionItemTag(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Top) : null;
 
             LispFileTVItem lispFileSource = sourceItem as LispFileTVItem;
             if (lispFileSource != null)
             {
                 string sourceLispFile = lispFileSource.Tag as string;
                 LspFileCollection lispFileTarget = Tag as LspFileCollection;
-                int index = 0;
+                // Below the last file there is no insertion tag, and the copy goes to the end.
+                int index = mouseOverTVItem is LispFileTVItem ? lispFileTarget.Count : 0;
                 if (tag != null)
                 {
-                     index = lispFileTarget.IndexOf(sourceLispFile);
+                     index = lispFileTarget.IndexOf(tag as string);
                 }
                 // The same path is inserted again, so the list then holds it twice.
                 lispFileTarget.Insert(index, sourceLispFile);

@@ -144,7 +144,7 @@ namespace EvnoTec.ZaldeLix.Customization
             // Group names are looked up upper-cased; the node's own header is excluded so keeping
             // the current name is not a clash.
             string upperName = name?.ToUpper();
-            return upperName != Header.ToString() && getCustSectionByGroupName(upperName) != null;
+            return upperName != Header.ToString().ToUpper() && getCustSectionByGroupName(upperName) != null;
         }
 
         protected override void setNewName(string name)

@@ -1260,7 +1260,8 @@ namespace EvnoTec.ZaldeLix.Customization
 
         /// <summary>
         /// New files go through the Save As dialog. Otherwise only modified files are saved, and
-        /// the result is true either way. A saved main or partial file flags a menu reload.
+        /// the result is false only when that save fails. A saved main or partial file flags a
+        /// menu reload.
         /// </summary>
         public static bool SaveDocument(Document document, bool confirm = false)
         {
@@ -1274,6 +1275,10 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     if (document == Document.MainCuiDoc || Document.IsPartialDoc(document))
                         Instance.forceMenuReload();
+                }
+                else
+                {
+                    return false;
                 }
             }
             return true;
@@ -1338,9 +1343,10 @@ namespace EvnoTec.ZaldeLix.Customization
                                 {
                                     foreach (object parent in parents)
                                     {
-                                        item = treeView.FindTreeViewItemByTag(parent, root);
-                                        if (null != item)
+                                        TreeViewItem parentItem = treeView.FindTreeViewItemByTag(parent, root);
+                                        if (null != parentItem)
                                         {
+                                            item = parentItem;
                                             item.IsSelected = true;
                                             if (!macroParents.Contains(item))
                                                 macroParents.Add(item);
@@ -1349,8 +1355,8 @@ namespace EvnoTec.ZaldeLix.Customization
                                         }
                                     }
                                 }
-                                // item holds the last parent searched for; null means no
-                                // referencing node was found.
+                                // item holds a referencing node found in the tree; null means
+                                // none was found.
                                 if (null == item)
                                 {
                                     MacroGroup macroGroup = macro.Parent;
@@ -3073,6 +3079,7 @@ namespace EvnoTec.ZaldeLix.Customization
                             MainWindow.Instance.workspaceTreeViewControl.initWorkspaceTreeView(wtvi);
                             foreach (WorkspaceToolbar wsToolbar in wtvi.Workspace.WorkspaceToolbars)
                             {
+                                wsToolbar.WSToolbarChanged -= MainWindow.Instance.CustPagePropertyControl.wSToolbarChangedRefresh;
                                 wsToolbar.WSToolbarChanged += MainWindow.Instance.CustPagePropertyControl.wSToolbarChangedRefresh;
                             }
                         }

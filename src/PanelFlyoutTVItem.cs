@@ -32,6 +32,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal override void initChildItems()
         {
+            // A flyout whose tool panel is not found shows no children.
+            if (this.ToolPanel == null)
+                return;
             // Only ToolbarButton entries are shown, and other item types are skipped. Separators
             // are buttons with IsSeparator set.
             foreach (ToolbarItemBase item in this.ToolPanel.ToolbarItems)
@@ -71,6 +74,10 @@ namespace EvnoTec.ZaldeLix.Customization
             if (mouseOverTVItem == this && Index == 0 && overMode == MultiSelectTreeView.TVItemOverMode.Top)
             {
                 return parentHandleCommandListDrop(commandListItem, mouseOverTVItem, MultiSelectTreeView.TVItemOverMode.Bottom, macroCloneAction);
+            }
+            else if (this.ToolPanel == null)
+            {
+                return null;
             }
             else
             {
@@ -114,7 +121,7 @@ namespace EvnoTec.ZaldeLix.Customization
             CustomizationSection sourceSection = sourceItem.CUIFile;
             CustomizationElement returnItem = null;
 
-            if (sourcePanelItem != null || sourcePanelSeparator != null)
+            if ((sourcePanelItem != null || sourcePanelSeparator != null) && this.ToolPanel != null)
             {
                 ToolbarButton sourceToolbarButton = sourcePanelItem.Tag as ToolbarButton;
                 if (sourceToolbarButton != null)

@@ -32,9 +32,8 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 if (item == null) { continue; }
 
-                // An entry with null Keys is not counted as Unassigned; it falls through to the
-                // binding check.
-                if (0 == item.Keys?.Length)
+                // An entry with null or empty Keys is Unassigned.
+                if (string.IsNullOrEmpty(item.Keys))
                 {
                     item.setStatus(ShortcutKeyListControl.Status.Unassigned);
                 }

@@ -170,7 +170,7 @@ namespace EvnoTec.ZaldeLix.Customization {
 
                     // Find new location of item and scroll to it
                     if (reinitializeData) {
-                        UidPair savedSelection = null;
+                        UidPair savedSelection = (shortcutKeyListView.SelectedItem as ShortcutKeyListItem)?.UidPair;
                         shortcutKeyListView.reinitData ();
 
                         if (ScrollToSingleUid (tmpItem.UidPair) == false) {

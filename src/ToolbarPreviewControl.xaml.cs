@@ -81,9 +81,11 @@ namespace EvnoTec.ZaldeLix.Customization {
             if (toolbar == null || toolBar == null) {
                 return;
             }
+            // The handler moves from the previous toolbar, so each toolbar holds it once at most.
+            if (Toolbar != null) {
+                Toolbar.ToolbarNameChanged -= setToolbarTitle;
+            }
             Toolbar = toolbar;
-            // The handler is added on every init, so PreviewExit must remove it once each time to
-            // avoid repeated title updates.
             Toolbar.ToolbarNameChanged += setToolbarTitle;
             toolBar.Header = Toolbar.Name;
             // The bar stays collapsed while it is rebuilt and is shown again once every item is
@@ -259,6 +261,7 @@ namespace EvnoTec.ZaldeLix.Customization {
         }
 
         public void ShowPreview() {
+            toolBar.Visibility = Visibility.Visible;
             //show preview will always get previous selected button
             displayToolbar(SelectedItem);
         }

@@ -54,9 +54,8 @@ namespace EvnoTec.ZaldeLix.Customization
         
         public override int GetHashCode()
         {
-            // The hash is per reference, so two equal pairs can still hash differently in
-            // hash-based collections.
-            return base.GetHashCode();
+            // Equal pairs always share their uid, so its hash serves both kinds of equality.
+            return Uid?.GetHashCode() ?? 0;
         }
 
         public static bool operator == (UidPair a, UidPair b)

@@ -261,7 +261,7 @@ namespace EvnoTec.ZaldeLix.Customization
                             }
                             if (Double.IsInfinity(realizeAs.Height) == true)
                             {
-                                realizeAs.Height = this.MeasuredItemSize.Height;
+                                realizeAs.Height = this.CalculateExtent(realizeAs, itemCount).Height;
                             }
                             this.UpdateScrollInfo(realizeAs);
                             this.GetChildrenRangeToGenerate(out firstVisibleItemIndex, out lastVisibleItemIndex);
@@ -293,7 +293,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     }
                     if (Double.IsInfinity(realizeAs.Height) == true)
                     {
-                        realizeAs.Height = this.MeasuredItemSize.Height;
+                        realizeAs.Height = this.CalculateExtent(realizeAs, itemCount).Height;
                     }
                     this.UpdateScrollInfo(realizeAs);
                     this.GetChildrenRangeToGenerate(out firstVisibleItemIndex, out lastVisibleItemIndex);
@@ -361,7 +361,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
             if (Double.IsInfinity(realizeAs.Height) == true)
             {
-                realizeAs.Height = this.MeasuredItemSize.Height;
+                realizeAs.Height = this.CalculateExtent(realizeAs, itemCount).Height;
             }
             // The desired width is whole columns only, e.g. 3 per row at 80 gives 240. The height
             // is the extent, capped at the available height.
@@ -551,10 +551,15 @@ namespace EvnoTec.ZaldeLix.Customization
         private void UpdateScrollInfo(Size availableSize)
         {
             var itemsControl = ItemsControl.GetItemsOwner(this);
-            int itemCount = (itemsControl.HasItems) ? itemsControl.Items.Count : 0;
+            int itemCount = (itemsControl != null && itemsControl.HasItems) ? itemsControl.Items.Count : 0;
             bool invalidateScrollInfo = false;
             // 计算可扩展长度是基于可用空间宽度和子项个数的
             Size extent = this.CalculateExtent(availableSize, itemCount);
+            // An unlimited height shows every row.
+            if (Double.IsInfinity(availableSize.Height))
+            {
+                availableSize.Height = extent.Height;
+            }
             // The extent changes when the width reflows the columns or the item count changes.
             // Both invalidate the scroll bars.
             if (extent != this.mExtent)

@@ -15,6 +15,7 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
             Assert.False(new UidPair(section, "ID_A") == new UidPair(section, "ID_B"));
             Assert.False(new UidPair(section, "ID_A") == new UidPair(other, "ID_A"));
             Assert.True(new UidPair(section, "ID_A").Equals(new UidPair(section, "ID_A")));
+            Assert.Equal(new UidPair(section, "ID_A").GetHashCode(), new UidPair(section, "ID_A", UidPair.ControlInterfaceType.Ribbon).GetHashCode());
         }
 
         [Fact]
@@ -26,6 +27,7 @@ namespace EvnoTec.ZaldeLix.Customization.Tests
 
             Assert.True(first.IsDummy);
             Assert.True(first == second);
+            Assert.Equal(first.GetHashCode(), second.GetHashCode());
             Assert.False(first == ribbon);
         }
 
