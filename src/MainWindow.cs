@@ -166,11 +166,11 @@ namespace EvnoTec.ZaldeLix.Customization
                 if (CUITabIndex.CustomizeTab != value)
                 {
                     if (CUITabIndex.TransferTab == value)
-                        tabControl.SelectedIndex = 1;
+                        tabControl.SelectedIndex = (int)CUITabIndex.TransferTab;
                 }
                 else
                 {
-                    tabControl.SelectedIndex = 0;
+                    tabControl.SelectedIndex = (int)CUITabIndex.CustomizeTab;
                 }
             }
         }
@@ -298,9 +298,9 @@ namespace EvnoTec.ZaldeLix.Customization
             // the customize tab.
             tabControl.SelectedIndex = -1;
             if (CUIMode.Transfer == CUIMode)
-                tabControl.SelectedIndex = 1;
+                tabControl.SelectedIndex = (int)CUITabIndex.TransferTab;
             else
-                tabControl.SelectedIndex = 0;
+                tabControl.SelectedIndex = (int)CUITabIndex.CustomizeTab;
 
             // With no commands loaded yet, the command list shows its empty state instead of a
             // blank list.
@@ -495,15 +495,15 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     if (TreeViewItemType.QuickProperty == current.ItemType)
                     {
-                        QuickPropertyTVItem tviLoc1 = current as QuickPropertyTVItem;
+                        QuickPropertyTVItem quickPropertyItem = current as QuickPropertyTVItem;
                         // The node is selected before its collection is checked. A node with no
                         // collection is skipped, but it stays selected.
-                        tviLoc1.IsSelected = true;
+                        quickPropertyItem.IsSelected = true;
 
                         //此对象上的QPOTC
                         ObjectTypeCollection objTypeColl_ForSelectedNode = null;
                         
-                        objTypeColl_ForSelectedNode = tviLoc1?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
+                        objTypeColl_ForSelectedNode = quickPropertyItem?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
                         if (null == objTypeColl_ForSelectedNode)
                             continue;
 
@@ -513,7 +513,7 @@ namespace EvnoTec.ZaldeLix.Customization
                             Instance.quickPropertyControl.CurrentObjects = objTypeColl_ForSelectedNode;
                         }
                         //所选节点的对象类型树数据
-                        Instance.quickPropertyControl.CurrentObjectTree = tviLoc1.ObjectTypes;
+                        Instance.quickPropertyControl.CurrentObjectTree = quickPropertyItem.ObjectTypes;
 
                         //从加载的CUIX对象中获取对象
                         Instance.quickPropertyControl.populateFromAllCuiFiles(false);
@@ -591,7 +591,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         else
                         {
                             // 对象类型存在，查找它
-                            objectType = tviLoc1.ObjectTypes.GetObjectType(QPObjectTypeClassName);
+                            objectType = quickPropertyItem.ObjectTypes.GetObjectType(QPObjectTypeClassName);
                             // An overridden type is not selected here; the search goes on to the
                             // next node.
                             if (null == objectType || objectType.isOverridden)
@@ -729,12 +729,12 @@ namespace EvnoTec.ZaldeLix.Customization
                && (!(node is QuickPropertyTVItem) || (node is QuickPropertyTVItem && node != LastSelectedItem)))
             {
                 //active tree node
-                QuickPropertyTVItem tviLoc1 = LastSelectedItem as QuickPropertyTVItem;
+                QuickPropertyTVItem quickPropertyItem = LastSelectedItem as QuickPropertyTVItem;
                 ObjectTypeCollection objTypeColl_ForSelectedNode = null;
-                if (TreeViewItemType.QuickProperty == tviLoc1.ItemType)
-                    objTypeColl_ForSelectedNode = tviLoc1.CUIFile.CustomizationSection.MenuGroup.QuickPropertiesObjectTypes;
-                else if (TreeViewItemType.RolloverTooltip == tviLoc1.ItemType)
-                    objTypeColl_ForSelectedNode = tviLoc1.CUIFile.CustomizationSection.MenuGroup.RolloverTooltipObjectTypes;
+                if (TreeViewItemType.QuickProperty == quickPropertyItem.ItemType)
+                    objTypeColl_ForSelectedNode = quickPropertyItem.CUIFile.CustomizationSection.MenuGroup.QuickPropertiesObjectTypes;
+                else if (TreeViewItemType.RolloverTooltip == quickPropertyItem.ItemType)
+                    objTypeColl_ForSelectedNode = quickPropertyItem.CUIFile.CustomizationSection.MenuGroup.RolloverTooltipObjectTypes;
 
                 ArrayList objectTypesWithNoProps = new ArrayList();
                 if (objTypeColl_ForSelectedNode.ObjectTypesWithNoProperties(objectTypesWithNoProps))
@@ -799,17 +799,17 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             else if (node is QuickPropertyTVItem)
             {
-                QuickPropertyTVItem tviLoc = node as QuickPropertyTVItem;
+                QuickPropertyTVItem quickPropertyItem = node as QuickPropertyTVItem;
                 ObjectTypeCollection objTypeColl_ForSelectedNode = null;
                 bool bIsForRolloverTooltips = false;
-                if (TreeViewItemType.QuickProperty == tviLoc.ItemType)
+                if (TreeViewItemType.QuickProperty == quickPropertyItem.ItemType)
                 {
-                    objTypeColl_ForSelectedNode = tviLoc?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
+                    objTypeColl_ForSelectedNode = quickPropertyItem?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
                 }
-                else if (TreeViewItemType.RolloverTooltip == tviLoc.ItemType)
+                else if (TreeViewItemType.RolloverTooltip == quickPropertyItem.ItemType)
                 {
                     bIsForRolloverTooltips = true;
-                    objTypeColl_ForSelectedNode = tviLoc?.CUIFile?.CustomizationSection?.MenuGroup?.RolloverTooltipObjectTypes;
+                    objTypeColl_ForSelectedNode = quickPropertyItem?.CUIFile?.CustomizationSection?.MenuGroup?.RolloverTooltipObjectTypes;
                 }
 
                 //如果有等待的光标，会给用户反馈
@@ -822,7 +822,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         Instance.quickPropertyControl.CurrentObjects = objTypeColl_ForSelectedNode;
                     }
                     //所选节点的对象类型树数据
-                    quickPropertyControl.CurrentObjectTree = tviLoc.ObjectTypes;
+                    quickPropertyControl.CurrentObjectTree = quickPropertyItem.ObjectTypes;
 
                     //从加载的CUIX对象中获取对象
                     quickPropertyControl.populateFromAllCuiFiles(bIsForRolloverTooltips);
@@ -1192,19 +1192,19 @@ namespace EvnoTec.ZaldeLix.Customization
 
             // 第1项：所有文件
             dtLoc.Rows.Add(dtLoc.NewRow());
-            string str1 = LocalResources.GetString("ID_CUI3597");
-            string str2 = Path.GetFileName(rootPath);
-            str2 = String.Format(str1, str2);
-            dtLoc.Rows[iRow][0] = str2;
+            string displayFormat = LocalResources.GetString("ID_CUI3597");
+            string displayText = Path.GetFileName(rootPath);
+            displayText = String.Format(displayFormat, displayText);
+            dtLoc.Rows[iRow][0] = displayText;
             dtLoc.Rows[iRow][1] = rootPath;
             iRow++;
 
             // 第2项：主CUI
             dtLoc.Rows.Add(dtLoc.NewRow());
-            str1 = LocalResources.GetString("ID_CUI3583") + "({0})";
-            str2 = Path.GetFileName(rootPath);
-            str2 = String.Format(str1, str2);
-            dtLoc.Rows[iRow][0] = str2;
+            displayFormat = LocalResources.GetString("ID_CUI3583") + "({0})";
+            displayText = Path.GetFileName(rootPath);
+            displayText = String.Format(displayFormat, displayText);
+            dtLoc.Rows[iRow][0] = displayText;
             dtLoc.Rows[iRow][1] = rootPath;
             iRow++;
 
@@ -1214,8 +1214,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 foreach (string partialCUI in partialFileList)
                 {
                     dtLoc.Rows.Add(dtLoc.NewRow());
-                    str2 = Path.GetFileName(partialCUI);
-                    dtLoc.Rows[iRow][0] = str2;
+                    displayText = Path.GetFileName(partialCUI);
+                    dtLoc.Rows[iRow][0] = displayText;
                     dtLoc.Rows[iRow][1] = partialCUI;
                     iRow++;
                 }
@@ -1298,12 +1298,12 @@ namespace EvnoTec.ZaldeLix.Customization
             // command list action is ignored.
             if (LastSelectedItem is QuickPropertyTVItem)
             {
-                QuickPropertyTVItem tviLoc1 = LastSelectedItem as QuickPropertyTVItem;
+                QuickPropertyTVItem quickPropertyItem = LastSelectedItem as QuickPropertyTVItem;
                 ObjectTypeCollection objTypeColl_ForSelectedNode = null;
-                if (TreeViewItemType.QuickProperty == tviLoc1.ItemType)
-                    objTypeColl_ForSelectedNode = tviLoc1?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
-                else if (TreeViewItemType.RolloverTooltip == tviLoc1.ItemType)
-                    objTypeColl_ForSelectedNode = tviLoc1?.CUIFile?.CustomizationSection?.MenuGroup?.RolloverTooltipObjectTypes;
+                if (TreeViewItemType.QuickProperty == quickPropertyItem.ItemType)
+                    objTypeColl_ForSelectedNode = quickPropertyItem?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
+                else if (TreeViewItemType.RolloverTooltip == quickPropertyItem.ItemType)
+                    objTypeColl_ForSelectedNode = quickPropertyItem?.CUIFile?.CustomizationSection?.MenuGroup?.RolloverTooltipObjectTypes;
                 ArrayList objectTypesWithNoProps = new ArrayList();
                 if (objTypeColl_ForSelectedNode.ObjectTypesWithNoProperties(objectTypesWithNoProps))
                 {
@@ -1497,14 +1497,14 @@ namespace EvnoTec.ZaldeLix.Customization
                     NewMacros = new Dictionary<string, Tuple<string, string>>();
                 }
 
-                string editItem = "";
+                string command = "";
                 string menuGroup = "";
-                getMacroValues(macro, ref menuGroup, ref editItem);
+                getMacroValues(macro, ref menuGroup, ref command);
 
                 if (NewMacros.ContainsKey(macro.ElementID))
-                    NewMacros[macro.ElementID] = new Tuple<string, string>(menuGroup, editItem);
+                    NewMacros[macro.ElementID] = new Tuple<string, string>(menuGroup, command);
                 else
-                    NewMacros.Add(macro.ElementID, new Tuple<string, string>(menuGroup, editItem));
+                    NewMacros.Add(macro.ElementID, new Tuple<string, string>(menuGroup, command));
             }
         }
 
@@ -1730,21 +1730,21 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         internal static CustomizationSection GetCUIFileFromGroup(string groupName)
         {
-            CustomizationSection doc = null;
+            CustomizationSection cuiFile = null;
 
 
             CustomizationSection mainCUI = Document.MainCuiFile;
             if ((null != mainCUI) && groupName == mainCUI.MenuGroupName)
             {
-                doc = mainCUI;
+                cuiFile = mainCUI;
             }
             else if (null != mainCUI)
             {
-                doc = mainCUI.getPartialCUI(groupName) as CustomizationSection;
-                return doc;
+                cuiFile = mainCUI.getPartialCUI(groupName) as CustomizationSection;
+                return cuiFile;
             }
 
-            return doc;
+            return cuiFile;
 
         }
 
@@ -1765,15 +1765,15 @@ namespace EvnoTec.ZaldeLix.Customization
                     EditedMacros = new Dictionary<string, Tuple<string, string, string>>();
                 }
 
-                string editItem = "";
+                string command = "";
                 string menuGroup = "";
-                getMacroValues(macro, ref menuGroup, ref editItem);
+                getMacroValues(macro, ref menuGroup, ref command);
                 string state = "";
 
                 if (EditedMacros.ContainsKey(macro.ElementID))
-                    EditedMacros[macro.ElementID] = new Tuple<string, string, string>(menuGroup, editItem, state);
+                    EditedMacros[macro.ElementID] = new Tuple<string, string, string>(menuGroup, command, state);
                 else
-                    EditedMacros.Add(macro.ElementID, new Tuple<string, string, string>(menuGroup, editItem, state));
+                    EditedMacros.Add(macro.ElementID, new Tuple<string, string, string>(menuGroup, command, state));
             }
         }
         #endregion
@@ -1914,9 +1914,9 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 if ((null != t) && (null != t.ToolbarItems))
                 {
-                    foreach (ToolbarItemBase mm in t.ToolbarItems)
+                    foreach (ToolbarItemBase item in t.ToolbarItems)
                     {
-                        ToolbarFlyout flyout = mm as ToolbarFlyout;
+                        ToolbarFlyout flyout = item as ToolbarFlyout;
                         // Flyouts that borrow an icon have no image of their own to register.
                         if ((null != flyout) && flyout.UseOwnIcon)
                         {
@@ -2020,14 +2020,14 @@ namespace EvnoTec.ZaldeLix.Customization
 
         #region Button handlers
         /// <summary>
-        /// CIPStatus set to true means the user chose to stay in the dialog, so it is not closed.
+        /// returnToDialog set to true means the user chose to stay in the dialog, so it is not closed.
         /// </summary>
         private void okButtonClicked(object sender, RoutedEventArgs e)
         {
             //Bool value use to trace the fail to save.
-            bool CIPStatus = false;
-            OkOrApplyButtonProcessing(false, ref CIPStatus);
-            if (CIPStatus)
+            bool returnToDialog = false;
+            OkOrApplyButtonProcessing(false, ref returnToDialog);
+            if (returnToDialog)
                 return;
             // Set before Close so OnClosing skips the unsaved-changes prompt.
             CloseFromOkButton = true;
@@ -2042,10 +2042,10 @@ namespace EvnoTec.ZaldeLix.Customization
         private void applyButtonClicked(object sender, RoutedEventArgs e)
         {
             //Bool value use to trace the fail to save.
-            bool CIPStatus = false;
-            OkOrApplyButtonProcessing(true, ref CIPStatus);
+            bool returnToDialog = false;
+            OkOrApplyButtonProcessing(true, ref returnToDialog);
             // Apply is disabled again only when the changes went through.
-            if (!CIPStatus)
+            if (!returnToDialog)
             {
                 applyButton.IsEnabled = false;
                 ForceMenuReload = false;
@@ -2137,12 +2137,12 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             if (LastSelectedItem is QuickPropertyTVItem)
             {
-                QuickPropertyTVItem tviLoc1 = LastSelectedItem as QuickPropertyTVItem;
+                QuickPropertyTVItem quickPropertyItem = LastSelectedItem as QuickPropertyTVItem;
                 ObjectTypeCollection objTypeColl_ForSelectedNode = null;
-                if (TreeViewItemType.QuickProperty == tviLoc1.ItemType)
-                    objTypeColl_ForSelectedNode = tviLoc1.CUIFile.CustomizationSection.MenuGroup.QuickPropertiesObjectTypes;
-                else if (TreeViewItemType.RolloverTooltip == tviLoc1.ItemType)
-                    objTypeColl_ForSelectedNode = tviLoc1.CUIFile.CustomizationSection.MenuGroup.RolloverTooltipObjectTypes;
+                if (TreeViewItemType.QuickProperty == quickPropertyItem.ItemType)
+                    objTypeColl_ForSelectedNode = quickPropertyItem.CUIFile.CustomizationSection.MenuGroup.QuickPropertiesObjectTypes;
+                else if (TreeViewItemType.RolloverTooltip == quickPropertyItem.ItemType)
+                    objTypeColl_ForSelectedNode = quickPropertyItem.CUIFile.CustomizationSection.MenuGroup.RolloverTooltipObjectTypes;
                 ArrayList objectTypesWithNoProps = new ArrayList();
                 if (objTypeColl_ForSelectedNode.ObjectTypesWithNoProperties(objectTypesWithNoProps))
                 {
@@ -2348,9 +2348,9 @@ namespace EvnoTec.ZaldeLix.Customization
         public static bool SaveDocumentAs(Document doc)
         {
             // Save As is limited to .cuix files.
-            string title = LocalResources.GetString("ID_CUI4006") + "|*.cuix";
+            string filter = LocalResources.GetString("ID_CUI4006") + "|*.cuix";
             System.Windows.Forms.SaveFileDialog fileDlg = new System.Windows.Forms.SaveFileDialog();
-            fileDlg.Filter = title;
+            fileDlg.Filter = filter;
             if (fileDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return false;
             try
@@ -2416,7 +2416,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 CustomizationElement element = getShortcutObject(e);
                 if (null != element)
                 {
-                    CUITVItem item = customizeTreeViewControl?.TreeView?.FindTreeViewItemByTag(element as object);
+                    CUITVItem item = customizeTreeViewControl?.TreeView?.FindTreeViewItemByTag(element);
                     item?.doRemove();
                 }
             }
@@ -2469,9 +2469,9 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 return null;
             }
-            for (int generation = 0; generation < treeView.Items.Count; generation++)
+            for (int index = 0; index < treeView.Items.Count; index++)
             {
-                TreeViewItem tvi = treeView.ItemContainerGenerator.ContainerFromIndex(generation) as System.Windows.Controls.TreeViewItem;
+                TreeViewItem tvi = treeView.ItemContainerGenerator.ContainerFromIndex(index) as System.Windows.Controls.TreeViewItem;
                 if (null == tvi)
                     continue;
 
@@ -2511,9 +2511,9 @@ namespace EvnoTec.ZaldeLix.Customization
             }
 
 
-            for (int generation = 0; generation < parentTreeViewItem.Items.Count; generation++)
+            for (int index = 0; index < parentTreeViewItem.Items.Count; index++)
             {
-                TreeViewItem tvi = parentTreeViewItem.ItemContainerGenerator.ContainerFromIndex(generation) as TreeViewItem;
+                TreeViewItem tvi = parentTreeViewItem.ItemContainerGenerator.ContainerFromIndex(index) as TreeViewItem;
                 if (null == tvi)
                     continue;
 
@@ -2856,12 +2856,12 @@ namespace EvnoTec.ZaldeLix.Customization
                 // the request into the information state for the old node and reselects it.
                 if ((null == (selectedItem as QuickPropertyTVItem)) && (MainWindow.Instance.LastSelectedItem is QuickPropertyTVItem))
                 {
-                    QuickPropertyTVItem tviLoc1 = MainWindow.Instance.LastSelectedItem as QuickPropertyTVItem;
+                    QuickPropertyTVItem quickPropertyItem = MainWindow.Instance.LastSelectedItem as QuickPropertyTVItem;
                     ObjectTypeCollection objTypeColl_ForSelectedNode = null;
-                    if (TreeViewItemType.QuickProperty == tviLoc1.ItemType)
-                        objTypeColl_ForSelectedNode = tviLoc1?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
-                    else if (TreeViewItemType.RolloverTooltip == tviLoc1.ItemType)
-                        objTypeColl_ForSelectedNode = tviLoc1?.CUIFile?.CustomizationSection?.MenuGroup?.RolloverTooltipObjectTypes;
+                    if (TreeViewItemType.QuickProperty == quickPropertyItem.ItemType)
+                        objTypeColl_ForSelectedNode = quickPropertyItem?.CUIFile?.CustomizationSection?.MenuGroup?.QuickPropertiesObjectTypes;
+                    else if (TreeViewItemType.RolloverTooltip == quickPropertyItem.ItemType)
+                        objTypeColl_ForSelectedNode = quickPropertyItem?.CUIFile?.CustomizationSection?.MenuGroup?.RolloverTooltipObjectTypes;
                     ArrayList objectTypesWithNoProps = new ArrayList();
                     if (objTypeColl_ForSelectedNode.ObjectTypesWithNoProperties(objectTypesWithNoProps))
                     {
@@ -3003,8 +3003,6 @@ namespace EvnoTec.ZaldeLix.Customization
                     return null;
                 }
 
-                RibbonPanelSource panelSource = null;
-
                 while (null != treeViewItem)
                 {
                     if (treeViewItem is RibbonPanelSourceTVItem)
@@ -3015,7 +3013,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     treeViewItem = treeViewItem.Parent;
                 }
 
-                return panelSource;
+                return null;
             }
 
             /// <summary>
@@ -3148,7 +3146,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         break;
                     case ExpanderType.Property:
                         MainWindow.Instance.propertyControl.Clear();
-                        if ((UidPair)null != selectedUidPair)
+                        if (null != selectedUidPair)
                         {
                             CustomizationSection cui = selectedUidPair.CustSection;
                             if (null == cui)
@@ -3185,7 +3183,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     case ExpanderType.ButtonImage:
                         
                         MainWindow.Instance.InitializeImageListViewImages();
-                        if ((UidPair)null != selectedUidPair)
+                        if (null != selectedUidPair)
                         {
                             MenuMacro menuMacro = selectedUidPair.CustSection.getMenuMacro(selectedUidPair.Uid);
                             if (null != menuMacro)
@@ -3196,7 +3194,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         else if (selectedTreeViewItem.Tag is PopMenuItem)
                         {
                             PopMenuItem pm = selectedTreeViewItem.Tag as PopMenuItem;
-                            CustomizationSection cui = selectedTreeViewItem.CUIFile as CustomizationSection;
+                            CustomizationSection cui = selectedTreeViewItem.CUIFile;
                             Macro macro = null;
                             if ((null != pm) && (!pm.IsSeparator))
                             {
