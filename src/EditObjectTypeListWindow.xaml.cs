@@ -139,33 +139,33 @@ namespace EvnoTec.ZaldeLix.Customization
                                     // The loop index is passed as the solid kind, so the order of
                                     // objectType.SubTypes must match what Create3DSolid expects
                                     // for each index.
-                                    ZD.ObjectId objIDWCS = QuickPropertyUtil.Create3DSolid(subindex, db, ref entity);
-                                    if (objIDWCS.IsValid)
+                                    ZD.ObjectId objectId = QuickPropertyUtil.Create3DSolid(subindex, db, ref entity);
+                                    if (objectId.IsValid)
                                     {
-                                        ObjectSubtype pos = null;
+                                        ObjectSubtype newSubtype = null;
                                         ZU.QuickPropertyObjectInfo objInfo = new ZU.QuickPropertyObjectInfo();
-                                        // When properties cannot be read, pos stays null and the
+                                        // When properties cannot be read, newSubtype stays null and the
                                         // subtype is silently left out.
-                                        if(ZU.ObjectPropertyManagerProperties.GetProperties(objIDWCS, objInfo))
+                                        if(ZU.ObjectPropertyManagerProperties.GetProperties(objectId, objInfo))
                                         {
-                                            pos = new ObjectSubtype(ObjectTypes.Owner, chindObjectType.ClassName, chindObjectType.DisplayName, chindObjectType.Guid, parentObjectType);
-                                            QuickPropertyUtil.SetObjectType(pos, ObjectTypes, objInfo);
+                                            newSubtype = new ObjectSubtype(ObjectTypes.Owner, chindObjectType.ClassName, chindObjectType.DisplayName, chindObjectType.Guid, parentObjectType);
+                                            QuickPropertyUtil.SetObjectType(newSubtype, ObjectTypes, objInfo);
                                         }
 
-                                        if (pos != null)
+                                        if (newSubtype != null)
                                         {
                                             // New entries start from the general settings and are
                                             // then marked checked.
-                                            QuickPropertyUtil.ResetToGeneralSettings(pos, ObjectTypes);
+                                            QuickPropertyUtil.ResetToGeneralSettings(newSubtype, ObjectTypes);
 
-                                            pos.state = 1;
+                                            newSubtype.state = 1;
 
-                                            parentObjectType.SubtypeList.Add(pos);
+                                            parentObjectType.SubtypeList.Add(newSubtype);
                                             if (firstObjectType == null)
                                             {
                                                 // Only the first entry created in this pass becomes
                                                 // the selection once the dialog closes.
-                                                firstObjectType = pos;
+                                                firstObjectType = newSubtype;
                                             }
                                         }
                                     }
@@ -196,37 +196,37 @@ namespace EvnoTec.ZaldeLix.Customization
                             if (null != rxClass)
                             {
                                 ZD.Entity entity = null;
-                                ZD.ObjectId objIDWCS = QuickPropertyUtil.CreateEntity(rxClass, db, ref entity);
+                                ZD.ObjectId objectId = QuickPropertyUtil.CreateEntity(rxClass, db, ref entity);
                                 // The xref conversion has to come before GetProperties so the
                                 // properties read are those of an xref.
                                 if(string.Compare(objectType.ClassName, "AcDbExternalReference") == 0)
                                 {
-                                    ZU.ObjectPropertyManagerPropertyUtility.SetBlkRefToXref(objIDWCS);
+                                    ZU.ObjectPropertyManagerPropertyUtility.SetBlkRefToXref(objectId);
                                 }
 
                                 ZU.QuickPropertyObjectInfo objInfo = new ZU.QuickPropertyObjectInfo();
-                                ObjectType pos = null;
-                                if (ZU.ObjectPropertyManagerProperties.GetProperties(objIDWCS, objInfo))
+                                ObjectType newObjectType = null;
+                                if (ZU.ObjectPropertyManagerProperties.GetProperties(objectId, objInfo))
                                 {
                                     // The display name comes from the created entity rather than
                                     // the tree item, so it matches what the property system
                                     // reports.
-                                    objInfo.LocalName = QuickPropertyUtil.GetDisplayName(rxClass, objIDWCS, entity);
-                                    pos = ObjectTypes.Owner?.RolloverTooltipObjectTypes != ObjectTypes ? new ObjectType(ObjectTypes.Owner, objectType.ClassName, objInfo.LocalName, false) : new ObjectType(ObjectTypes.Owner, objectType.ClassName, objInfo.LocalName, true);
-                                    QuickPropertyUtil.SetObjectType(pos, ObjectTypes, objInfo);
+                                    objInfo.LocalName = QuickPropertyUtil.GetDisplayName(rxClass, objectId, entity);
+                                    newObjectType = ObjectTypes.Owner?.RolloverTooltipObjectTypes != ObjectTypes ? new ObjectType(ObjectTypes.Owner, objectType.ClassName, objInfo.LocalName, false) : new ObjectType(ObjectTypes.Owner, objectType.ClassName, objInfo.LocalName, true);
+                                    QuickPropertyUtil.SetObjectType(newObjectType, ObjectTypes, objInfo);
                                 }
 
-                                if (pos != null)
+                                if (newObjectType != null)
                                 {
                                     // The ObjectType constructor has already added this entry to
                                     // ObjectTypes; subtypes are added to SubtypeList above.
-                                    QuickPropertyUtil.ResetToGeneralSettings(pos, ObjectTypes);
+                                    QuickPropertyUtil.ResetToGeneralSettings(newObjectType, ObjectTypes);
 
-                                    pos.state = 1;
+                                    newObjectType.state = 1;
 
                                     if (firstObjectType == null)
                                     {
-                                        firstObjectType = pos;
+                                        firstObjectType = newObjectType;
                                     }
                                 }
                             }

@@ -65,7 +65,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (Instance == null)
             {
                 // The constructor stores itself in Instance, which the next line shows.
-                WSSettingsWindow window = new WSSettingsWindow();
+                new WSSettingsWindow();
             }
             Application.ShowModalWindow(Application.MainWindow.Handle, Instance, false);
             RibbonUpdataEngine.Instance()?.EnableMainFrameHelp(true);

@@ -73,10 +73,10 @@ namespace EvnoTec.ZaldeLix.Customization
             if (checkedTagItems.Count > 0)
             {
                 var checkedItems = new ArrayList();
-                foreach (var obj in checkedTagItems)
+                foreach (var tag in checkedTagItems)
                 {
-                    var cui = TreeView.FindTreeViewItemByTag(obj);
-                    if (null != cui) checkedItems.Add(cui);
+                    var treeViewItem = TreeView.FindTreeViewItemByTag(tag);
+                    if (null != treeViewItem) checkedItems.Add(treeViewItem);
                 }
 
                 TreeView.SelectItems(checkedItems);
@@ -178,7 +178,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 // Only the first selected item drives the property panel when several are
                 // selected.
-                var cuiItem = (((ArrayList)TreeView.SelectedItems)[0]) as CUITVItem;
+                var cuiItem = TreeView.SelectedItems[0] as CUITVItem;
                 if (cuiItem?.Tag!=null)
                 {
                     object tag = cuiItem.Tag;
@@ -198,7 +198,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 return;
             if (TreeView.SelectedItems?.Count > 0)
             {
-                var treeViewItem = (((ArrayList)TreeView.SelectedItems)[0]) as CUITVItem;
+                var treeViewItem = TreeView.SelectedItems[0] as CUITVItem;
                 if (treeViewItem == null)
                     return;
                 if (treeViewItem is WSToolbarTVItem)
