@@ -77,9 +77,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal override ItemCollection OnReorderingItems(ArrayList draggedElements, CUITVItem mouseOverTVItem, bool insertAfter)
         {
-            CUITVItem insertedItem = CUITVItem.getInsertionItem(mouseOverTVItem, insertAfter);
+            CUITVItem insertionItem = CUITVItem.getInsertionItem(mouseOverTVItem, insertAfter);
             // Dropping onto one of the dragged files themselves leaves the order unchanged.
-            if (insertedItem != null && draggedElements.Contains(insertedItem.Tag))
+            if (insertionItem != null && draggedElements.Contains(insertionItem.Tag))
                 return Items;
             var lispFiles = Tag as LspFileCollection;
             // Dragged paths are removed first so the insertion index is computed on the list
@@ -89,7 +89,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 lispFiles.Remove(lispFile);
             }
             // With no insertion item (a drop after the last file) the dragged files go to the end.
-            int index = insertedItem != null ? lispFiles.IndexOf(insertedItem.Tag as string) : lispFiles.Count;
+            int index = insertionItem != null ? lispFiles.IndexOf(insertionItem.Tag as string) : lispFiles.Count;
             lispFiles.InsertRange(index, draggedElements);
             reInitChildItems();
             CUIFile.MenuGroup.SetModifiedItems(MenuGroup.ItemsCollection.LispFiles);
@@ -123,7 +123,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     string[] lispFiles = ofd.FileNames;
                     foreach (string lispFile in lispFiles)
                     {
-                        bool flag = false;
+                        bool alreadyLoaded = false;
                         foreach(string existFile in lspFiles)
                         {
                             // Paths are compared case-insensitively, so a path differing only in
@@ -132,11 +132,11 @@ namespace EvnoTec.ZaldeLix.Customization
                             {
                                 string message = string.Format(LocalResources.GetString("ID_MENU0049") + "\"{0}\"", lispFile);
                                 MainWindow.ShowAlert(message);
-                                flag = true;
+                                alreadyLoaded = true;
                                 break;
                             }
                         }
-                        if (!flag) 
+                        if (!alreadyLoaded) 
                         {
                             CUIFile.MenuGroup.SetModifiedItems(MenuGroup.ItemsCollection.LispFiles);
                             lspFiles.Add(lispFile);

@@ -35,8 +35,6 @@ namespace EvnoTec.ZaldeLix.Customization
         public MainCUIFileTVItem(CustomizationSection custSection)
             : base(custSection, null, TreeViewItemType.Unknown, TreeViewItemIconType.ZaldeLix, null, false)
         {
-            // This value is not used afterwards.
-            string cuiName = CUIFile != null ? CUIFile.MenuGroupName : this.Header.ToString();
             this.Tag = custSection;
             UpdateLabel();
         }
@@ -111,10 +109,9 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     MainWindow.Instance.commandListControl.commandTypeComoBox?.modifyCommandType(oldMenuGroup, newMenuGroup);
                 }
-                CustomizeTreeViewControl customizeTreeViewControl = MainWindow.Instance?.customizeTreeViewControl;
                 // The tree and current workspace are rebuilt because the loaded customization data
                 // has been replaced.
-                customizeTreeViewControl?.OnRepopulateKeepCurrent();
+                MainWindow.Instance?.customizeTreeViewControl?.OnRepopulateKeepCurrent();
                 MainWindow.initWSCURRENT();
             }
         }
@@ -133,8 +130,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     MainWindow.Instance.commandListControl.commandTypeComoBox?.modifyCommandType(oldMenuGroup, newMenuGroup);
                 }
-                CustomizeTreeViewControl customizeTreeViewControl = MainWindow.Instance?.customizeTreeViewControl;
-                customizeTreeViewControl?.OnRepopulateKeepCurrent();
+                MainWindow.Instance?.customizeTreeViewControl?.OnRepopulateKeepCurrent();
                 MainWindow.initWSCURRENT();
             }
         }
@@ -198,8 +194,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 else if (item is RootRibbonTVItem)
                 {
                     //处理菜单栏
-                    RootRibbonTVItem menuBarsItem = item as RootRibbonTVItem;
-                    menuBarsItem.EnterCustomizeWorkspaceMode(workspace);
+                    RootRibbonTVItem ribbonRootItem = item as RootRibbonTVItem;
+                    ribbonRootItem.EnterCustomizeWorkspaceMode(workspace);
                 }
                 else
                 {
@@ -275,8 +271,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 else if (item is RootRibbonTVItem)
                 {
                     //处理菜单栏
-                    RootRibbonTVItem menuBarsItem = item as RootRibbonTVItem;
-                    menuBarsItem.ExitCustomizeWorkspaceMode();
+                    RootRibbonTVItem ribbonRootItem = item as RootRibbonTVItem;
+                    ribbonRootItem.ExitCustomizeWorkspaceMode();
                 }
             }
         }

@@ -100,15 +100,15 @@ namespace EvnoTec.ZaldeLix.Customization
                 parent.Items.Clear();
             }
 
-            foreach (object obj in popMenu.PopMenuItems)
+            foreach (object menuElement in popMenu.PopMenuItems)
             {
-                PopMenuItem menuItem = obj as PopMenuItem;
-                PopMenuRef menuRef = obj as PopMenuRef;
+                PopMenuItem menuItem = menuElement as PopMenuItem;
+                PopMenuRef menuRef = menuElement as PopMenuRef;
                 CUITVItem item = null;
 
-                if (reuseItem && hashtable != null && hashtable.Contains(obj))
+                if (reuseItem && hashtable != null && hashtable.Contains(menuElement))
                 {
-                    item = hashtable[obj] as CUITVItem;
+                    item = hashtable[menuElement] as CUITVItem;
                 }
 
                 if (item == null)
@@ -151,27 +151,27 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>
         /// 判断子菜单是否造成循环引用
         /// </summary>
-        /// <param name="sMenuTVItem">子菜单</param>
-        /// <param name="tbItemTVItem">子菜单的父节点</param>
+        /// <param name="subMenuTVItem">子菜单</param>
+        /// <param name="parentTVItem">子菜单的父节点</param>
         /// <returns>true表示造成循环引用</returns>
-        internal static bool IsCircularReference(SubMenuTVItem sMenuTVItem, CUITVItem tbItemTVItem)
+        internal static bool IsCircularReference(SubMenuTVItem subMenuTVItem, CUITVItem parentTVItem)
         {
             // Walks up the parents until a non-menu node, returning true when one of them holds
             // the submenu's menu.
-            if (tbItemTVItem == null)
+            if (parentTVItem == null)
             {
                 return false;
             }
-            MenuTVItem menuTVItem = tbItemTVItem as MenuTVItem;
+            MenuTVItem menuTVItem = parentTVItem as MenuTVItem;
             if (menuTVItem == null)
             {
                 return false;
             }
-            if (menuTVItem.Tag == sMenuTVItem.PopMenu || (menuTVItem as SubMenuTVItem)?.PopMenu == sMenuTVItem.PopMenu)
+            if (menuTVItem.Tag == subMenuTVItem.PopMenu || (menuTVItem as SubMenuTVItem)?.PopMenu == subMenuTVItem.PopMenu)
             {
                 return true;
             }
-            return IsCircularReference(sMenuTVItem, menuTVItem.Parent);
+            return IsCircularReference(subMenuTVItem, menuTVItem.Parent);
         }
 
         internal override CUITVItem OnCommandListDrop(
@@ -236,7 +236,6 @@ namespace EvnoTec.ZaldeLix.Customization
 
             // Dropping onto this menu itself gives no insertion tag.
             object tag = mouseOverTVItem != item ? getInsertionItemTag(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Top) : null;
-            CustomizationSection source = sourceItem.CUIFile;
 
             CustomizationElement copy = null;
             if (subMenuItemSource != null)
@@ -250,17 +249,17 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             else if (menuItemModelSource != null)
             {
-                PopMenu sopMenuSource = cuiFile.MenuGroup.PopMenus.Clone(menuItemModelSource.PopMenu, null, ref cAction);
+                PopMenu menuCopy = cuiFile.MenuGroup.PopMenus.Clone(menuItemModelSource.PopMenu, null, ref cAction);
                 // rebuild structure as copy of a PopMenu the source name and aliases must be removed
-                sopMenuSource.Aliases.Clear();
+                menuCopy.Aliases.Clear();
                 int index = popMenu.PopMenuItems.IndexOf(tag as PopMenuItemBase);
-                copy = new PopMenuRef(sopMenuSource, popMenu, index);
+                copy = new PopMenuRef(menuCopy, popMenu, index);
                 // Only a copy of a menu that is not top level keeps the source name.
                 if (!menuItemModelSource.PopMenu.TopLevelMenu)
                 {
-                    sopMenuSource.Name = menuItemModelSource.PopMenu.Name;
+                    menuCopy.Name = menuItemModelSource.PopMenu.Name;
                 }
-                menuItemModelSource.addToWorkspaces(sopMenuSource);
+                menuItemModelSource.addToWorkspaces(menuCopy);
             }
             return copy;
         }

@@ -55,7 +55,6 @@ namespace EvnoTec.ZaldeLix.Customization
             MenuItemTVItem sourceMenuItemTVItem = sourceItem as MenuItemTVItem;
             MenuItemSeparatorTVItem sourceMenuItemSeparator = sourceItem as MenuItemSeparatorTVItem;
             MenuTVItem sourceMenu = sourceItem as MenuTVItem;
-            CustomizationSection sourceSection = sourceItem.CUIFile;
             CustomizationElement returnItem = null;
             // Dropping on this node itself gives no insertion target. Otherwise the target comes
             // from the hovered node, taken after it unless the pointer is over its top part.
@@ -96,8 +95,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal override System.Windows.Controls.ItemCollection OnReorderingItems(System.Collections.ArrayList draggedElements, CUITVItem mouseOverTVItem, bool insertAfter)
         {
-            PopMenuCollection parentComponent = this.Tag as PopMenuCollection;
-            return reOrderingItems(parentComponent, draggedElements, mouseOverTVItem, insertAfter);
+            return reOrderingItems(PopMenus, draggedElements, mouseOverTVItem, insertAfter);
         }
 
         protected override void addContextMenuItems(System.Windows.Controls.ContextMenu cm)
@@ -116,7 +114,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
             // Counts the checked menus. changeParentCheckBoxState derives this node's checkbox
             // from that count.
-            int checkState = 0;
+            int checkedCount = 0;
             foreach (MenuTVItem menuTVItem in Items)
             {
                 if (menuTVItem == null)
@@ -125,10 +123,10 @@ namespace EvnoTec.ZaldeLix.Customization
                 menuTVItem.CheckBoxVisibility = System.Windows.Visibility.Visible;
                 menuTVItem.EnterCustomizeWorkspaceMode(workspace);
                 if (true == menuTVItem.CheckBoxChecked)
-                    checkState++;
+                    checkedCount++;
             }
 
-            CUITVItem.changeParentCheckBoxState(this, checkState);
+            CUITVItem.changeParentCheckBoxState(this, checkedCount);
         }
 
         public void ExitCustomizeWorkspaceMode()

@@ -29,7 +29,6 @@ namespace EvnoTec.ZaldeLix.Customization
             grp = buttonGroups.GetGroupByNumber(4);
             populateMouseButtonGroup(this, "Ctrl+Shift+" + LocalResources.GetString("IDS_CLICK"), grp, CUIFile);
             System.Collections.ArrayList customGroups = buttonGroups.GetCustomGroups();
-            int count = 4;
             // Each custom group is labelled with its first alias. Groups without an alias are not
             // shown.
             foreach (ButtonGroup customGroup in customGroups)
@@ -38,7 +37,6 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     populateMouseButtonGroup(this, customGroup.Aliases[0], customGroup, CUIFile);
                 }
-                ++count;
             }
         }
 

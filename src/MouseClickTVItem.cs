@@ -9,8 +9,7 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             get
             {
-                ButtonGroup grp = this.Tag as ButtonGroup;
-                return grp;
+                return this.Tag as ButtonGroup;
             }
         }
 
@@ -80,8 +79,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 if (btnItem != null)
                 {
                     btnItem.MacroID = menuMacro.ElementID;
-                    var item = mouseOverTVItem;
-                    item.UpdateLabel();
+                    mouseOverTVItem.UpdateLabel();
                     return mouseOverTVItem;
                 }
                 return null;
@@ -105,9 +103,9 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 emptyBtnItem.MacroID = menuMacro.ElementID;
                 // Relies on a tree node for the blank item existing among this group's children.
-                CUITVItem btnItem = buttonGroupTVItem.TreeView.FindTreeViewItemByTag(emptyBtnItem, buttonGroupTVItem.Items);
-                btnItem.UpdateLabel();
-                return btnItem;
+                CUITVItem buttonTVItem = buttonGroupTVItem.TreeView.FindTreeViewItemByTag(emptyBtnItem, buttonGroupTVItem.Items);
+                buttonTVItem.UpdateLabel();
+                return buttonTVItem;
             }
 
             // Default number when appending is count + 2, matching numbering from 2. With 3 items
@@ -158,7 +156,6 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             // The source tag must be a ButtonItem, because its macro reference is read directly.
             ButtonItem sourceBtnItem = sourceItem.Tag as ButtonItem;
-            CustomizationSection sourceSection = sourceItem.CUIFile;
             MenuMacro mm = CUITVItem.cloneMenuMacro(custSection, sourceBtnItem.MenuMacroReference, mAction);
             if (mm == null)
                 return null;
@@ -189,7 +186,7 @@ namespace EvnoTec.ZaldeLix.Customization
         internal void createNewMouseButton()
         {
             ButtonGroup grp = Tag as ButtonGroup;
-            var newBtnItem = new ButtonItem(grp);
+            new ButtonItem(grp);
             // The children are rebuilt from the group after the item is created, and the last
             // child gets the after-new handling.
             reInitChildItems();

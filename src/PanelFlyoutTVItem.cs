@@ -14,8 +14,7 @@ namespace EvnoTec.ZaldeLix.Customization
             get
             {
                 ToolbarFlyout toolBarFlyout = this.Tag as ToolbarFlyout;
-                var toolPanel = CUIFile.MenuGroup.ToolPanels.FindToolPanelWithAlias(toolBarFlyout.ToolbarReference);
-                return toolPanel;
+                return CUIFile.MenuGroup.ToolPanels.FindToolPanelWithAlias(toolBarFlyout.ToolbarReference);
             }
         }
 
@@ -118,7 +117,6 @@ namespace EvnoTec.ZaldeLix.Customization
             PanelItemTVItem sourcePanelItem = sourceItem as PanelItemTVItem;
             PanelItemSeparatorTVItem sourcePanelSeparator = sourceItem as PanelItemSeparatorTVItem;
             ToolbarItemBase targetItem = CUITVItem.getInsertionItemTag(mouseOverTVItem, overMode != MultiSelectTreeView.TVItemOverMode.Top) as ToolbarItemBase;
-            CustomizationSection sourceSection = sourceItem.CUIFile;
             CustomizationElement returnItem = null;
 
             if ((sourcePanelItem != null || sourcePanelSeparator != null) && this.ToolPanel != null)

@@ -85,8 +85,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         protected virtual void commandNewFlyout(object sender, System.EventArgs e)
         {
-            var newInserted = addPanelFlyout(Parent, this);
-            newInserted?.afterNew(false, true);
+            addPanelFlyout(Parent, this)?.afterNew(false, true);
         }
 
         protected virtual void commandNewPanelItemSeparator(object sender, System.EventArgs e)
