@@ -53,7 +53,7 @@ namespace EvnoTec.ZaldeLix.Customization
             mSelected = -1;
             pictureBoxBorder.Background = StaticResources.ThemeBackgroundBrush;
 
-            nameName.Content = LocalResources.GetString("ID_CUI3427");
+            nameLabel.Content = LocalResources.GetString("ID_CUI3427");
             exportButton.Content = LocalResources.GetString("ID_CUI3346");
             groupBox.Header = LocalResources.GetString("IDS_ApplyTo");
             radioButtonSmall.Content = LocalResources.GetString("ID_CUI3464");

@@ -59,7 +59,7 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             foreach (CommandListItem listItem in this.List)
             {
-                if ((listItem as CommandListItem)?.MenuMacro == menuMacro)
+                if (listItem?.MenuMacro == menuMacro)
                     return true;
             }
             return false;
@@ -71,10 +71,8 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <param name="menuGroup"></param>
         public void initControlElements(MenuGroup menuGroup)
         {
-            // The local names are swapped: this filter holds the RibbonControl element and is used
-            // for ribbon items below.
-            CommandListFilter toolbarControlFilter = new CommandListFilter(CommandListFilter.ControlElement.RibbonControl);
-            CommandListFilter ribbitControlFilter = new CommandListFilter(CommandListFilter.ControlElement.ToolBarControl);
+            CommandListFilter ribbonControlFilter = new CommandListFilter(CommandListFilter.ControlElement.RibbonControl);
+            CommandListFilter toolbarControlFilter = new CommandListFilter(CommandListFilter.ControlElement.ToolBarControl);
 
             DummyCustomizationSection toolBarSection = new DummyCustomizationSection(ToolBarControl);
             DummyCustomizationSection ribbonSection = new DummyCustomizationSection(RibbonControl);
@@ -85,7 +83,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 // and up are skipped.
                 if (i > 0 && i < 22)
                 {
-                    addControlItem(toolBarSection, ribbitControlFilter, ((ControlType)i).ToString());
+                    addControlItem(toolBarSection, toolbarControlFilter, ((ControlType)i).ToString());
                 }
             }
 
@@ -98,9 +96,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 var controls = EvnoTec.ZaldeLix.Internal.Windows.RibbonContent.GetAllRibbonControls();
                 if (controls != null)
                 {
-                    foreach (EvnoTec.Windows.RibbonItem item in controls)
+                    foreach (EvnoTec.Windows.RibbonItem ribbonItem in controls)
                     {
-                        var ribbonItem = item;
                         // Only the first item for a given Id is kept, so a repeated Id keeps its
                         // first Name.
                         if (ribbonItem != null && !RibbonControls.ContainsKey(ribbonItem.Id))
@@ -113,7 +110,7 @@ namespace EvnoTec.ZaldeLix.Customization
             // The Id becomes the item name and the ribbon Name its display name.
             foreach (KeyValuePair<string, string> item in RibbonControls)
             {
-                addControlItem(ribbonSection, toolbarControlFilter, item.Key, item.Value);
+                addControlItem(ribbonSection, ribbonControlFilter, item.Key, item.Value);
             }
         }
 

@@ -78,10 +78,10 @@ namespace EvnoTec.ZaldeLix.Customization
             CommandType nextCommandGroup = getCommandTypeByIndex(commandTypeIndex);
             CommandTypes.Add(commandTypeName);
 
-            string commandList = commandTypeName + " " + LocalResources.GetString("ID_CUI3461");
+            string itemText = commandTypeName + " " + LocalResources.GetString("ID_CUI3461");
             // Inserting rather than appending keeps items placed after the command types at the
             // end.
-            this.Items.Insert(commandTypeIndex, commandList);
+            this.Items.Insert(commandTypeIndex, itemText);
             return nextCommandGroup;
         }
 
@@ -128,8 +128,8 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 CommandTypes[commandTypeIndex] = commandTypeName;
                 commandTypeIndex = 2 + commandTypeIndex;
-                string commandList = commandTypeName + " " + LocalResources.GetString("ID_CUI3461");
-                this.Items[commandTypeIndex] = commandList;
+                string itemText = commandTypeName + " " + LocalResources.GetString("ID_CUI3461");
+                this.Items[commandTypeIndex] = itemText;
             }
 
             // Replacing Items[index] can drop the selection, so it is set again here.

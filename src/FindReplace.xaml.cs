@@ -34,8 +34,8 @@ namespace EvnoTec.ZaldeLix.Customization
             Title = LocalResources.GetString("IDS_FindReplace");
             tabFind.Header = LocalResources.GetString("IDS_Find");
             tabReplace.Header = LocalResources.GetString("IDS_Replace");
-            label1.Content = label2.Content = LocalResources.GetString("IDS_FindWhat");
-            label3.Content = LocalResources.GetString("IDS_ReplaceWith");
+            labelFindWhat.Content = labelFindWhatR.Content = LocalResources.GetString("IDS_FindWhat");
+            labelReplaceWith.Content = LocalResources.GetString("IDS_ReplaceWith");
             checkBoxIgnoreCase.Content = checkBoxIgnoreCaseR.Content = LocalResources.GetString("IDS_IgnoreCase");
             buttonClose.Content = buttonCloseR.Content = LocalResources.GetString("IDS_Close");
             buttonFind.Content = buttonFindR.Content = LocalResources.GetString("IDS_FindNext");

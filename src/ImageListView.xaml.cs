@@ -80,7 +80,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
             // Entering with the left button held shows the pressed offset at once.
             if (MouseButtonState.Pressed == e.LeftButton)
-                (sender as Border).Padding = new System.Windows.Thickness(4, 4, 2, 2);
+                imageBorder.Padding = new System.Windows.Thickness(4, 4, 2, 2);
         }
 
         private void imageListItemMouseLeave(object sender, MouseEventArgs e)

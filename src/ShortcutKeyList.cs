@@ -68,10 +68,10 @@ namespace EvnoTec.ZaldeLix.Customization
             string retVal = string.Empty;
             for (int i = 0; i < Count; i++)
             {
-                string temp = this[i]?.ToString(status);
-                if (!string.IsNullOrEmpty(temp))
+                string line = this[i]?.ToString(status);
+                if (!string.IsNullOrEmpty(line))
                 {
-                    retVal += temp + "\r\n";
+                    retVal += line + "\r\n";
                 }
             }
             return retVal;

@@ -49,7 +49,7 @@ namespace EvnoTec.ZaldeLix.Customization {
             typeComboBoxItem2.Content = LocalResources.GetString ("IDS_AcceleratorKey");
             typeComboBoxItem3.Content = "TemporaryOverride";
             copyButton.Content = LocalResources.GetString ("ID_CUI3637");
-            statusComboBox.SelectedIndex = 0;
+            statusComboBox.SelectedIndex = (int)Status.All;
         }
 
         internal ShortcutKeyListView ListView {
@@ -127,9 +127,9 @@ namespace EvnoTec.ZaldeLix.Customization {
                     break;
                 }
 
-                var tmpItem = Items[index];
+                var item = Items[index];
 
-                if (tmpItem == null) {
+                if (item == null) {
                     continue;
                 }
 
@@ -138,33 +138,33 @@ namespace EvnoTec.ZaldeLix.Customization {
                 // Name changes match on the shared macro reference, so every accelerator that runs
                 // the same macro is renamed; a temporary override matches itself.
                 if (e.ShortcutKeyAction == ShortcutKeyChangeAction.KeyboardShortcutNameChange) {
-                    var kAcccel = tmpItem.Object as MenuAccelerator;
-                    var sAccel = shortcutKeyChangedOwner as MenuAccelerator;
+                    var itemAccelerator = item.Object as MenuAccelerator;
+                    var changedAccelerator = shortcutKeyChangedOwner as MenuAccelerator;
 
-                    if (kAcccel != null && sAccel != null &&
-                        ((CustomizationReference)kAcccel).MenuMacroReference == ((CustomizationReference)sAccel).MenuMacroReference
-                        || sAccel == null && tmpItem.Uid == ((ElementBase)shortcutKeyChangedOwner).ElementID) {
+                    if (itemAccelerator != null && changedAccelerator != null &&
+                        ((CustomizationReference)itemAccelerator).MenuMacroReference == ((CustomizationReference)changedAccelerator).MenuMacroReference
+                        || changedAccelerator == null && item.Uid == ((ElementBase)shortcutKeyChangedOwner).ElementID) {
                         ownerMatch = true;
                     }
-                } else if (ShortcutKeyChangeAction.CommandOrQuantityChange == e.ShortcutKeyAction && tmpItem.Uid == ((ElementBase)shortcutKeyChangedOwner).ElementID) {
+                } else if (ShortcutKeyChangeAction.CommandOrQuantityChange == e.ShortcutKeyAction && item.Uid == ((ElementBase)shortcutKeyChangedOwner).ElementID) {
                     ownerMatch = true;
                 }
 
                 // Ids and macro references are only unique within one customization section, so
                 // the section must match too.
-                if (tmpItem.CustSection == ((ElementBase)shortcutKeyChangedOwner).CustomizationSection &&
+                if (item.CustSection == ((ElementBase)shortcutKeyChangedOwner).CustomizationSection &&
                     ownerMatch) {
                     bool reinitializeData = false;
 
                     if (e.ShortcutKeyAction == ShortcutKeyChangeAction.KeyboardShortcutNameChange) {
                         reinitializeData = true;
-                        tmpItem.Name = e.ShortcutKeyChanged.ShortcutName ();
+                        item.Name = e.ShortcutKeyChanged.ShortcutName ();
                     } else if (ShortcutKeyChangeAction.CommandOrQuantityChange == e.ShortcutKeyAction) {
                         reinitializeData = true;
                         // A null key result leaves the old keys in place while the view is still
                         // rebuilt.
                         if (e.ShortcutKeyChanged.ShortcutKey () != null) {
-                            tmpItem.Keys = e.ShortcutKeyChanged.ShortcutKey ();
+                            item.Keys = e.ShortcutKeyChanged.ShortcutKey ();
                         }
                     }
 
@@ -173,7 +173,7 @@ namespace EvnoTec.ZaldeLix.Customization {
                         UidPair savedSelection = (shortcutKeyListView.SelectedItem as ShortcutKeyListItem)?.UidPair;
                         shortcutKeyListView.reinitData ();
 
-                        if (ScrollToSingleUid (tmpItem.UidPair) == false) {
+                        if (ScrollToSingleUid (item.UidPair) == false) {
                             ScrollToSingleUid (savedSelection);
                         }
                     }
@@ -189,8 +189,8 @@ namespace EvnoTec.ZaldeLix.Customization {
             bool result = false;
             int nCount = Items != null ? Items.Count : 0;
             for (int i = 0; !result && i < nCount; ++i) {
-                ShortcutKeyListItem tmp = (ShortcutKeyListItem)Items [i];
-                if (tmp.CustSection == custSection && tmp.Uid == uid) {
+                ShortcutKeyListItem item = Items [i];
+                if (item.CustSection == custSection && item.Uid == uid) {
                     Items.RemoveAt (i);
                     ListView.reinitData ();                    
                     result = true;
@@ -202,11 +202,10 @@ namespace EvnoTec.ZaldeLix.Customization {
         private void copyButtonClick (object sender, RoutedEventArgs e) {
             if (Items != null) {
                 
-                ShortcutKeyList items = Items;
-                int? tem = statusComboBox?.SelectedIndex;
+                int? statusIndex = statusComboBox?.SelectedIndex;
                 // With no status selection the index is -1, which becomes an undefined Status
                 // value for the copy.
-                System.Windows.Clipboard.SetDataObject ((object)items.ToString ((Status)tem));
+                System.Windows.Clipboard.SetDataObject (Items.ToString ((Status)statusIndex));
             }
         }
 

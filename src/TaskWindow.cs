@@ -26,13 +26,13 @@ namespace EvnoTec.ZaldeLix.Customization
         /// The dialog's five texts: the title, the message, the yes and the no choice, and the
         /// "don't show again" check box.
         /// </summary>
-        internal void setLocalResources(string text1, string text2, string text3, string text4, string text5)
+        internal void setLocalResources(string title, string message, string yesText, string noText, string dontShowAgainText)
         {
-            Title = text1;
-            messageTextBlock.Text = text2;
-            yesTextBlock.Text = text3;
-            noTextBlock.Text = text4;
-            dontShowAgainCheckBox.Content = text5;
+            Title = title;
+            messageTextBlock.Text = message;
+            yesTextBlock.Text = yesText;
+            noTextBlock.Text = noText;
+            dontShowAgainCheckBox.Content = dontShowAgainText;
         }
 
         /// <summary>

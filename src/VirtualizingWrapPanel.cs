@@ -231,9 +231,9 @@ namespace EvnoTec.ZaldeLix.Customization
             using (generator.StartAt(startPos, GeneratorDirection.Forward, true))
             {
                 bool foundNewItemSize = false;
-                // The loop bound is re-read every pass, so when line 251 recomputes
-                // lastVisibleItemIndex the probing pass stops at the real visible range instead of
-                // realizing the whole list.
+                // The loop bound is re-read every pass, so when the GetChildrenRangeToGenerate call
+                // below recomputes lastVisibleItemIndex the probing pass stops at the real visible
+                // range instead of realizing the whole list.
                 for (int itemIndex = firstVisibleItemIndex; itemIndex <= lastVisibleItemIndex; ++itemIndex, ++childIndex)
                 {
                     UIElement child = this.GenerateChild(generator, childIndex);
@@ -485,8 +485,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// </summary>
         protected override void OnItemsChanged(object sender, ItemsChangedEventArgs args)
         {
-            NotifyCollectionChangedAction a = args.Action;
-            switch (a)
+            switch (args.Action)
             {
                 case NotifyCollectionChangedAction.Remove:
                 case NotifyCollectionChangedAction.Replace:
@@ -647,7 +646,7 @@ namespace EvnoTec.ZaldeLix.Customization
             int colCount = this.ChildrenPerRow;
             for (int childIndex = 0; childIndex < childCollection.Count; ++childIndex)
             {
-                Visual child = childCollection[childIndex] as Visual;
+                Visual child = childCollection[childIndex];
                 if (child == visual)
                 {
                     GeneratorPosition actualPos = new GeneratorPosition(childIndex, 0);
